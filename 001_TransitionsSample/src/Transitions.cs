@@ -109,9 +109,9 @@ namespace TransitionsSample
         _frontorig = fg;
 				// The base Step compares the step counter with this value, so the counter must
 				// advance in the same units as transitionTime.
-				aa = transitionTime;
+				_transitionTime = transitionTime;
 				_slideTime = slideTime;
-        ab = stepTime;
+        _stepTime = stepTime;
 				_currentStep = currentStep;
 				_transitioning = false;
 				_finished = false;
@@ -140,7 +140,7 @@ namespace TransitionsSample
 				{
 					// Finish takes _sync again while it is already held; Monitor locks are
 					// reentrant, so this does not block.
-					if(_currentStep >= aa)
+					if(_currentStep >= _transitionTime)
 						Finish();
 					else
 						RaiseChanged();
@@ -767,16 +767,16 @@ namespace TransitionsSample
                 switch (tu.i_type)
                 {
                     case 0:
-                        sfile=string.Format("{0}\\animation-heart.png",sPath);
+                        sfile=string.Format("{0}/animation-heart.png",sPath);
                         break;
                     case 1:
-                        sfile = string.Format("{0}\\animation-gift.png", sPath);
+                        sfile = string.Format("{0}/animation-gift.png", sPath);
                         break;
                     case 2:
-                        sfile = string.Format("{0}\\animation-girlanda.png", sPath);
+                        sfile = string.Format("{0}/animation-girlanda.png", sPath);
                         break;
                     case 3:
-                        sfile = string.Format("{0}\\animation-balloon.png", sPath);
+                        sfile = string.Format("{0}/animation-balloon.png", sPath);
                         break;
                 }
                 Image myimage = Image.FromFile(sfile);

@@ -301,10 +301,10 @@ namespace TransitionsSample
 
                             switch (ttu.i_type)
                             {
-                                case 0: simage_path = string.Format("{0}\\animation-heart.png", spath_framework); break;
-                                case 1: simage_path = string.Format("{0}\\animation-gift.png", spath_framework); break;
-                                case 2: simage_path = string.Format("{0}\\animation-girlanda.png", spath_framework); break;
-                                case 3: simage_path = string.Format("{0}\\animation-balloon.png", spath_framework); break;
+                                case 0: simage_path = string.Format("{0}/animation-heart.png", spath_framework); break;
+                                case 1: simage_path = string.Format("{0}/animation-gift.png", spath_framework); break;
+                                case 2: simage_path = string.Format("{0}/animation-girlanda.png", spath_framework); break;
+                                case 3: simage_path = string.Format("{0}/animation-balloon.png", spath_framework); break;
                             }
                             Image tmp_img = Image.FromFile(simage_path);
 
@@ -951,10 +951,10 @@ namespace TransitionsSample
 
                             switch (ttu.i_type)
                             {
-                                case 0: simage_path = string.Format("{0}\\animation-heart.png", spath_framework); break;
-                                case 1: simage_path = string.Format("{0}\\animation-gift.png", spath_framework); break;
-                                case 2: simage_path = string.Format("{0}\\animation-girlanda.png", spath_framework); break;
-                                case 3: simage_path = string.Format("{0}\\animation-balloon.png", spath_framework); break;
+                                case 0: simage_path = string.Format("{0}/animation-heart.png", spath_framework); break;
+                                case 1: simage_path = string.Format("{0}/animation-gift.png", spath_framework); break;
+                                case 2: simage_path = string.Format("{0}/animation-girlanda.png", spath_framework); break;
+                                case 3: simage_path = string.Format("{0}/animation-balloon.png", spath_framework); break;
                             }
                             Image tmp_img = Image.FromFile(simage_path);
 

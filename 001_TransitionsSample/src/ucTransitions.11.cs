@@ -9,7 +9,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using TransitionsSample.Properties;
-using PhotoSlideShowTime;
 using SD = System.Drawing;
 
 namespace TransitionsSample
@@ -491,25 +490,25 @@ namespace TransitionsSample
                                 {
                                     case 0:
                                         {
-                                            sruninc = string.Format("{0}\\animation-heart.png", exeFolder);
+                                            sruninc = string.Format("{0}/animation-heart.png", exeFolder);
                                             break;
                                         }
 
                                     case 1:
                                         {
-                                            sruninc = string.Format("{0}\\animation-gift.png", exeFolder);
+                                            sruninc = string.Format("{0}/animation-gift.png", exeFolder);
                                             break;
                                         }
 
                                     case 2:
                                         {
-                                            sruninc = string.Format("{0}\\animation-girlanda.png", exeFolder);
+                                            sruninc = string.Format("{0}/animation-girlanda.png", exeFolder);
                                             break;
                                         }
 
                                     case 3:
                                         {
-                                            sruninc = string.Format("{0}\\animation-balloon.png", exeFolder);
+                                            sruninc = string.Format("{0}/animation-balloon.png", exeFolder);
                                             break;
                                         }
                                 }

@@ -7,8 +7,6 @@ namespace TransitionsSample {
     using System.Linq;
     using System.Threading;
     using System.Windows.Forms;
-    using AForge.Video;
-    using AForge.Video.VFW;
     using NAudio.Wave;
     using NAudio.Wave.SampleProviders;
     using System.IO;
@@ -302,16 +300,16 @@ namespace TransitionsSample {
                             im_name = "";
                             switch (animation_unit3.i_type) {
                                 case 0:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "heart");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "heart");
                                     break;
                                 case 1:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "gift");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "gift");
                                     break;
                                 case 2:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "girlanda");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "girlanda");
                                     break;
                                 case 3:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "balloon");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "balloon");
                                     break;
                             }
 
@@ -976,16 +974,16 @@ namespace TransitionsSample {
                             im_name = "";
                             switch (animation_unit3.i_type) {
                                 case 0:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "heart");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "heart");
                                     break;
                                 case 1:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "gift");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "gift");
                                     break;
                                 case 2:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "girlanda");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "girlanda");
                                     break;
                                 case 3:
-                                    im_name = string.Format("{0}\\animation-{1}.png", currentPath, "balloon");
+                                    im_name = string.Format("{0}/animation-{1}.png", currentPath, "balloon");
                                     break;
                             }
 

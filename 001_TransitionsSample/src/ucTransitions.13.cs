@@ -11,7 +11,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using System.Drawing.Text;
 
-using WindowsExplorer;
 
 namespace TransitionsSample
 {
@@ -608,16 +607,16 @@ namespace TransitionsSample
                             switch (ut.i_type)
                             {
                                 case 0:
-                                    image_path = string.Format("{0}\\animation-heart.png", strPath_To_AnimationPNG_Default);
+                                    image_path = string.Format("{0}/animation-heart.png", strPath_To_AnimationPNG_Default);
                                 break;
                                 case 1:
-                                    image_path = string.Format("{0}\\animation-gift.png", strPath_To_AnimationPNG_Default);
+                                    image_path = string.Format("{0}/animation-gift.png", strPath_To_AnimationPNG_Default);
                                     break;
                                 case 2:
-                                  image_path = string.Format("{0}\\animation-girlanda.png", strPath_To_AnimationPNG_Default);
+                                  image_path = string.Format("{0}/animation-girlanda.png", strPath_To_AnimationPNG_Default);
                                     break;
                                 case 3:
-                                  image_path = string.Format("{0}\\animation-balloon.png", strPath_To_AnimationPNG_Default);
+                                  image_path = string.Format("{0}/animation-balloon.png", strPath_To_AnimationPNG_Default);
                                     break;
                             }
 

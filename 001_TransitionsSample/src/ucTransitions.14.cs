@@ -4,10 +4,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.ComponentModel;
-using AForge.Video;
 using System.Drawing.Drawing2D;
-using NAudioPhoto;
-using System.Windows.Media.Animation;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms.VisualStyles;
@@ -241,10 +238,10 @@ namespace TransitionsSample
                             string s_selectedpicture = "";
                             switch (a.i_type)
                             {
-                                case 0: s_selectedpicture = string.Format(@"{0}\animation-heart.png", s_directory); break;
-                                case 1: s_selectedpicture = string.Format(@"{0}\animation-gift.png", s_directory); break;
-                                case 2: s_selectedpicture = string.Format(@"{0}\animation-girlanda.png", s_directory); break;
-                                case 3: s_selectedpicture = string.Format(@"{0}\animation-balloon.png", s_directory); break;
+                                case 0: s_selectedpicture = string.Format(@"{0}/animation-heart.png", s_directory); break;
+                                case 1: s_selectedpicture = string.Format(@"{0}/animation-gift.png", s_directory); break;
+                                case 2: s_selectedpicture = string.Format(@"{0}/animation-girlanda.png", s_directory); break;
+                                case 3: s_selectedpicture = string.Format(@"{0}/animation-balloon.png", s_directory); break;
 
                             }
 
@@ -834,10 +831,10 @@ namespace TransitionsSample
                             string s_selectedpicture = "";
                             switch (a.i_type)
                             {
-                                case 0: s_selectedpicture = string.Format(@"{0}\animation-heart.png", s_directory); break;
-                                case 1: s_selectedpicture = string.Format(@"{0}\animation-gift.png", s_directory); break;
-                                case 2: s_selectedpicture = string.Format(@"{0}\animation-girlanda.png", s_directory); break;
-                                case 3: s_selectedpicture = string.Format(@"{0}\animation-balloon.png", s_directory); break;
+                                case 0: s_selectedpicture = string.Format(@"{0}/animation-heart.png", s_directory); break;
+                                case 1: s_selectedpicture = string.Format(@"{0}/animation-gift.png", s_directory); break;
+                                case 2: s_selectedpicture = string.Format(@"{0}/animation-girlanda.png", s_directory); break;
+                                case 3: s_selectedpicture = string.Format(@"{0}/animation-balloon.png", s_directory); break;
 
                             }
 

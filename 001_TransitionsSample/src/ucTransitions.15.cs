@@ -456,16 +456,16 @@ namespace TransitionsSample
                             switch (A.i_type)
                             {
                                 case 0:
-                                    path_animation_image = String.Format("{0}\\animation-heart.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-heart.png", path_exe);
                                     break;
                                 case 1:
-                                    path_animation_image = String.Format("{0}\\animation-gift.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-gift.png", path_exe);
                                     break;
                                 case 2:
-                                    path_animation_image = String.Format("{0}\\animation-girlanda.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-girlanda.png", path_exe);
                                     break;
                                 case 3:
-                                    path_animation_image = String.Format("{0}\\animation-balloon.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-balloon.png", path_exe);
                                     break;
                             }
                             Image i2 = Image.FromFile(path_animation_image);
@@ -1047,16 +1047,16 @@ namespace TransitionsSample
                             switch (A.i_type)
                             {
                                 case 0:
-                                    path_animation_image = String.Format("{0}\\animation-heart.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-heart.png", path_exe);
                                     break;
                                 case 1:
-                                    path_animation_image = String.Format("{0}\\animation-gift.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-gift.png", path_exe);
                                     break;
                                 case 2:
-                                    path_animation_image = String.Format("{0}\\animation-girlanda.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-girlanda.png", path_exe);
                                     break;
                                 case 3:
-                                    path_animation_image = String.Format("{0}\\animation-balloon.png", path_exe);
+                                    path_animation_image = String.Format("{0}/animation-balloon.png", path_exe);
                                     break;
                             }
                             Image i2 = Image.FromFile(path_animation_image);

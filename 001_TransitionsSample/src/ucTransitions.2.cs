@@ -391,16 +391,16 @@ namespace TransitionsSample
                             switch (u.i_type)
                             {
                                 case 0:
-                                    szAn = string.Format("{0}\\animation-heart.png", sExePath);
+                                    szAn = string.Format("{0}/animation-heart.png", sExePath);
                                     break;
                                 case 1:
-                                    szAn = string.Format("{0}\\animation-gift.png", sExePath);
+                                    szAn = string.Format("{0}/animation-gift.png", sExePath);
                                     break;
                                 case 2:
-                                    szAn = string.Format("{0}\\animation-girlanda.png", sExePath);
+                                    szAn = string.Format("{0}/animation-girlanda.png", sExePath);
                                     break;
                                 case 3:
-                                    szAn = string.Format("{0}\\animation-balloon.png", sExePath);
+                                    szAn = string.Format("{0}/animation-balloon.png", sExePath);
                                     break;
                             }
                             Image imgAn = Image.FromFile(szAn);
@@ -849,16 +849,16 @@ namespace TransitionsSample
                             switch (u.i_type)
                             {
                                 case 0:
-                                    szAn = string.Format("{0}\\animation-heart.png", sExePath);
+                                    szAn = string.Format("{0}/animation-heart.png", sExePath);
                                     break;
                                 case 1:
-                                    szAn = string.Format("{0}\\animation-gift.png", sExePath);
+                                    szAn = string.Format("{0}/animation-gift.png", sExePath);
                                     break;
                                 case 2:
-                                    szAn = string.Format("{0}\\animation-girlanda.png", sExePath);
+                                    szAn = string.Format("{0}/animation-girlanda.png", sExePath);
                                     break;
                                 case 3:
-                                    szAn = string.Format("{0}\\animation-balloon.png", sExePath);
+                                    szAn = string.Format("{0}/animation-balloon.png", sExePath);
                                     break;
                             }
                             Image imgAn = Image.FromFile(szAn);

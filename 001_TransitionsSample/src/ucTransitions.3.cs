@@ -375,22 +375,22 @@ namespace TransitionsSample
                             {
                                 case 0:
                                     {
-                                        filename = String.Format("{0}\\animation-heart.png", strAppPath);
+                                        filename = String.Format("{0}/animation-heart.png", strAppPath);
                                     }
                                     break;
                                 case 1:
                                     {
-                                        filename = String.Format("{0}\\animation-gift.png", strAppPath);
+                                        filename = String.Format("{0}/animation-gift.png", strAppPath);
                                     }
                                     break;
                                 case 2:
                                     {
-                                        filename = String.Format("{0}\\animation-girlanda.png", strAppPath);
+                                        filename = String.Format("{0}/animation-girlanda.png", strAppPath);
                                     }
                                     break;
                                 case 3:
                                     {
-                                        filename = String.Format("{0}\\animation-balloon.png", strAppPath);
+                                        filename = String.Format("{0}/animation-balloon.png", strAppPath);
                                     }
                                     break;
                             }
@@ -947,22 +947,22 @@ namespace TransitionsSample
                             {
                                 case 0:
                                     {
-                                        filename = String.Format("{0}\\animation-heart.png", strAppPath);
+                                        filename = String.Format("{0}/animation-heart.png", strAppPath);
                                     }
                                     break;
                                 case 1:
                                     {
-                                        filename = String.Format("{0}\\animation-gift.png", strAppPath);
+                                        filename = String.Format("{0}/animation-gift.png", strAppPath);
                                     }
                                     break;
                                 case 2:
                                     {
-                                        filename = String.Format("{0}\\animation-girlanda.png", strAppPath);
+                                        filename = String.Format("{0}/animation-girlanda.png", strAppPath);
                                     }
                                     break;
                                 case 3:
                                     {
-                                        filename = String.Format("{0}\\animation-balloon.png", strAppPath);
+                                        filename = String.Format("{0}/animation-balloon.png", strAppPath);
                                     }
                                     break;
                             }

@@ -380,16 +380,16 @@ namespace TransitionsSample
                             switch (au.i_type)
                             {
                                 case 0:
-                                    sAnimateFilename = string.Format("{0}\\animation-heart.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-heart.png", sAppPath);
                                     break;
                                 case 1:
-                                    sAnimateFilename = string.Format("{0}\\animation-gift.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-gift.png", sAppPath);
                                     break;
                                 case 2:
-                                    sAnimateFilename = string.Format("{0}\\animation-girlanda.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-girlanda.png", sAppPath);
                                     break;
                                 case 3:
-                                    sAnimateFilename = string.Format("{0}\\animation-balloon.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-balloon.png", sAppPath);
                                     break;
 
                             }
@@ -1005,16 +1005,16 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                             switch (au.i_type)
                             {
                                 case 0:
-                                    sAnimateFilename = string.Format("{0}\\animation-heart.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-heart.png", sAppPath);
                                     break;
                                 case 1:
-                                    sAnimateFilename = string.Format("{0}\\animation-gift.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-gift.png", sAppPath);
                                     break;
                                 case 2:
-                                    sAnimateFilename = string.Format("{0}\\animation-girlanda.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-girlanda.png", sAppPath);
                                     break;
                                 case 3:
-                                    sAnimateFilename = string.Format("{0}\\animation-balloon.png", sAppPath);
+                                    sAnimateFilename = string.Format("{0}/animation-balloon.png", sAppPath);
                                     break;
 
                             }

@@ -588,22 +588,22 @@ namespace TransitionsSample {
                             {
                                 case 0:
                                     {
-                                        STmpFileName = string.Format("{0}\\animation-heart.png", sStartupPath);
+                                        STmpFileName = string.Format("{0}/animation-heart.png", sStartupPath);
                                     }
                                     break;
                                 case 1:
                                     {
-                                        STmpFileName = string.Format("{0}\\animation-gift.png", sStartupPath);
+                                        STmpFileName = string.Format("{0}/animation-gift.png", sStartupPath);
                                     }
                                     break;
                                 case 2:
                                     {
-                                        STmpFileName = string.Format("{0}\\animation-girlanda.png", sStartupPath);
+                                        STmpFileName = string.Format("{0}/animation-girlanda.png", sStartupPath);
                                     }
                                     break;
                                 case 3:
                                     {
-                                        STmpFileName = string.Format("{0}\\animation-balloon.png", sStartupPath);
+                                        STmpFileName = string.Format("{0}/animation-balloon.png", sStartupPath);
                                     }
                                     break;
 

@@ -8,7 +8,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
-using WindowsExplorer;
 
 namespace TransitionsSample
 {
@@ -190,22 +189,22 @@ namespace TransitionsSample
 							{
 								case 0:
 									{
-										sfilepng2 = string.Format("{0}\\animation-heart.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-heart.png", stempFolder22);
 										break;
 									}
 								case 1:
 									{
-										sfilepng2 = string.Format("{0}\\animation-gift.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-gift.png", stempFolder22);
 										break;
 									}
 								case 2:
 									{
-										sfilepng2 = string.Format("{0}\\animation-girlanda.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-girlanda.png", stempFolder22);
 										break;
 									}
 								case 3:
 									{
-										sfilepng2 = string.Format("{0}\\animation-balloon.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-balloon.png", stempFolder22);
 										break;
 									}
 							}
@@ -818,22 +817,22 @@ namespace TransitionsSample
 							{
 								case 0:
 									{
-										sfilepng2 = string.Format("{0}\\animation-heart.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-heart.png", stempFolder22);
 										break;
 									}
 								case 1:
 									{
-										sfilepng2 = string.Format("{0}\\animation-gift.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-gift.png", stempFolder22);
 										break;
 									}
 								case 2:
 									{
-										sfilepng2 = string.Format("{0}\\animation-girlanda.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-girlanda.png", stempFolder22);
 										break;
 									}
 								case 3:
 									{
-										sfilepng2 = string.Format("{0}\\animation-balloon.png", stempFolder22);
+										sfilepng2 = string.Format("{0}/animation-balloon.png", stempFolder22);
 										break;
 									}
 							}

@@ -258,16 +258,16 @@ namespace TransitionsSample
                             switch (item.i_type)
                             {
                                 case 0:
-                                    strpng = String.Format("{0}\\animation-heart.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-heart.png", applicationfolder);
                                     break;
                                 case 1:
-                                    strpng = String.Format("{0}\\animation-gift.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-gift.png", applicationfolder);
                                     break;
                                 case 2:
-                                    strpng = String.Format("{0}\\animation-girlanda.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-girlanda.png", applicationfolder);
                                     break;
                                 case 3:
-                                    strpng = String.Format("{0}\\animation-balloon.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-balloon.png", applicationfolder);
                                     break;
 
                             }
@@ -947,16 +947,16 @@ namespace TransitionsSample
                             switch (item.i_type)
                             {
                                 case 0:
-                                    strpng = String.Format("{0}\\animation-heart.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-heart.png", applicationfolder);
                                     break;
                                 case 1:
-                                    strpng = String.Format("{0}\\animation-gift.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-gift.png", applicationfolder);
                                     break;
                                 case 2:
-                                    strpng = String.Format("{0}\\animation-girlanda.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-girlanda.png", applicationfolder);
                                     break;
                                 case 3:
-                                    strpng = String.Format("{0}\\animation-balloon.png", applicationfolder);
+                                    strpng = String.Format("{0}/animation-balloon.png", applicationfolder);
                                     break;
 
                             }

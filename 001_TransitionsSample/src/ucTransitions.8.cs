@@ -1,6 +1,3 @@
-using ImageListView;
-using PhotoSlideShowTime;
-using PhotoSlideShowTime.Common.Controllers;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -237,16 +234,16 @@ namespace TransitionsSample
                             switch (atu.i_type)
                             {
                                 case 0:
-                                    sx_resource = string.Format("{0}\\animation-heart.png", sexe);
+                                    sx_resource = string.Format("{0}/animation-heart.png", sexe);
                                     break;
                                 case 1:
-                                    sx_resource = string.Format("{0}\\animation-gift.png", sexe);
+                                    sx_resource = string.Format("{0}/animation-gift.png", sexe);
                                     break;
                                 case 2:
-                                    sx_resource = string.Format("{0}\\animation-girlanda.png", sexe);
+                                    sx_resource = string.Format("{0}/animation-girlanda.png", sexe);
                                     break;
                                 case 3:
-                                    sx_resource = string.Format("{0}\\animation-balloon.png", sexe);
+                                    sx_resource = string.Format("{0}/animation-balloon.png", sexe);
                                     break;
                             }
 
@@ -809,16 +806,16 @@ namespace TransitionsSample
                              switch (atu.i_type)
                              {
                                  case 0:
-                                     sx_resource = string.Format("{0}\\animation-heart.png",sexe);
+                                     sx_resource = string.Format("{0}/animation-heart.png",sexe);
                                      break;
                                  case 1:
-                                     sx_resource = string.Format("{0}\\animation-gift.png", sexe);
+                                     sx_resource = string.Format("{0}/animation-gift.png", sexe);
                                      break;
                                  case 2:
-                                     sx_resource = string.Format("{0}\\animation-girlanda.png", sexe);
+                                     sx_resource = string.Format("{0}/animation-girlanda.png", sexe);
                                      break;
                                  case 3:
-                                     sx_resource = string.Format("{0}\\animation-balloon.png", sexe);
+                                     sx_resource = string.Format("{0}/animation-balloon.png", sexe);
                                      break;
                              }
 

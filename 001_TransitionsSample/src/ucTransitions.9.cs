@@ -157,13 +157,13 @@ namespace TransitionsSample
                             string sFile = "";
                             switch (tt.i_type)
                             {
-                                case 0: sFile = string.Format("{0}\\animation-heart.png", sPath);
+                                case 0: sFile = string.Format("{0}/animation-heart.png", sPath);
                                     break;
-                                case 1: sFile = string.Format("{0}\\animation-gift.png", sPath);
+                                case 1: sFile = string.Format("{0}/animation-gift.png", sPath);
                                     break;
-                                case 2: sFile = string.Format("{0}\\animation-girlanda.png", sPath);
+                                case 2: sFile = string.Format("{0}/animation-girlanda.png", sPath);
                                     break;
-                                case 3: sFile = string.Format("{0}\\animation-balloon.png", sPath);
+                                case 3: sFile = string.Format("{0}/animation-balloon.png", sPath);
                                     break;
                             }
 
@@ -788,13 +788,13 @@ namespace TransitionsSample
                             string sFile = "";
                             switch (tt.i_type)
                             {
-                                case 0: sFile = string.Format("{0}\\animation-heart.png", sPath);
+                                case 0: sFile = string.Format("{0}/animation-heart.png", sPath);
                                     break;
-                                case 1: sFile = string.Format("{0}\\animation-gift.png", sPath);
+                                case 1: sFile = string.Format("{0}/animation-gift.png", sPath);
                                     break;
-                                case 2: sFile = string.Format("{0}\\animation-girlanda.png", sPath);
+                                case 2: sFile = string.Format("{0}/animation-girlanda.png", sPath);
                                     break;
-                                case 3: sFile = string.Format("{0}\\animation-balloon.png", sPath);
+                                case 3: sFile = string.Format("{0}/animation-balloon.png", sPath);
                                     break;
                             }
 

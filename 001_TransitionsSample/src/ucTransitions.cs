@@ -5,11 +5,7 @@ using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Linq;
-using System.Windows.Media;
-using TestControl.Interface.Helpers;
 using System.Threading;
-using System.Windows.Media.Effects;
-using AForge.Video.VFW;
 
 namespace TransitionsSample
 {
@@ -317,19 +313,19 @@ namespace TransitionsSample
                             {
                                 // heart
                                 case 0:
-                                    animation_filename = String.Format(@"{0}\animation-heart.png", bat_folder_full_filename);
+                                    animation_filename = String.Format(@"{0}/animation-heart.png", bat_folder_full_filename);
                                     break;
                                 // gift
                                 case 1:
-                                    animation_filename = String.Format(@"{0}\animation-gift.png", bat_folder_full_filename);
+                                    animation_filename = String.Format(@"{0}/animation-gift.png", bat_folder_full_filename);
                                     break;
                                 // girlanda
                                 case 2:
-                                    animation_filename = String.Format(@"{0}\animation-girlanda.png", bat_folder_full_filename);
+                                    animation_filename = String.Format(@"{0}/animation-girlanda.png", bat_folder_full_filename);
                                     break;
                                 // shar
                                 case 3:
-                                    animation_filename = String.Format(@"{0}\animation-balloon.png", bat_folder_full_filename);
+                                    animation_filename = String.Format(@"{0}/animation-balloon.png", bat_folder_full_filename);
                                     break;
 
                                 default:
@@ -650,19 +646,19 @@ namespace TransitionsSample
                         {
                             // heart
                             case 0:
-                                animation_filename = String.Format(@"{0}\animation-heart.png", bat_folder_full_filename);
+                                animation_filename = String.Format(@"{0}/animation-heart.png", bat_folder_full_filename);
                                 break;
                             // gift
                             case 1:
-                                animation_filename = String.Format(@"{0}\animation-gift.png", bat_folder_full_filename);
+                                animation_filename = String.Format(@"{0}/animation-gift.png", bat_folder_full_filename);
                                 break;
                             // girlanda
                             case 2:
-                                animation_filename = String.Format(@"{0}\animation-girlanda.png", bat_folder_full_filename);
+                                animation_filename = String.Format(@"{0}/animation-girlanda.png", bat_folder_full_filename);
                                 break;
                             // shar
                             case 3:
-                                animation_filename = String.Format(@"{0}\animation-balloon.png", bat_folder_full_filename);
+                                animation_filename = String.Format(@"{0}/animation-balloon.png", bat_folder_full_filename);
                                 break;
 
                             default:

@@ -9,7 +9,6 @@ namespace TransitionsSample {
     using System.Windows.Forms.Design;
     using System.Threading;
     using System.Linq;
-    using TransitionsSample.Code;
     using System.IO;
 
     public partial class ucTransitions : UserControl, System.ComponentModel.ICustomTypeDescriptor
@@ -207,16 +206,16 @@ namespace TransitionsSample {
                 switch (au3.i_type)
                 {
                    case 0:
-                          sFullPath = string.Format("{0}\\animation-heart.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-heart.png", sPathToFile);
                               break;
                    case 1:
-                          sFullPath = string.Format("{0}\\animation-gift.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-gift.png", sPathToFile);
                               break;
                    case 2:
-                          sFullPath = string.Format("{0}\\animation-girlanda.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-girlanda.png", sPathToFile);
                               break;
                    case 3:
-                          sFullPath = string.Format("{0}\\animation-balloon.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-balloon.png", sPathToFile);
                               break;
                   }
           
@@ -849,16 +848,16 @@ namespace TransitionsSample {
                 switch (au3.i_type)
                 {
                    case 0:
-                          sFullPath = string.Format("{0}\\animation-heart.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-heart.png", sPathToFile);
                               break;
                    case 1:
-                          sFullPath = string.Format("{0}\\animation-gift.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-gift.png", sPathToFile);
                               break;
                    case 2:
-                          sFullPath = string.Format("{0}\\animation-girlanda.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-girlanda.png", sPathToFile);
                               break;
                    case 3:
-                          sFullPath = string.Format("{0}\\animation-balloon.png", sPathToFile);
+                          sFullPath = string.Format("{0}/animation-balloon.png", sPathToFile);
                               break;
                   }
           

@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.CompilerServices;
 
-namespace Transitions
+namespace TransitionsSample
 { 
     [Serializable]
     [TypeConverterAttribute(typeof(ImageEntryConverter))]
