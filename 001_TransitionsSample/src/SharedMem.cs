@@ -26,8 +26,11 @@ namespace TransitionsSample
                 map = MemoryMappedFile.CreateFromFile(path, FileMode.Open, null, 0, MemoryMappedFileAccess.Read);
                 using (MemoryMappedViewAccessor view = map.CreateViewAccessor(0, 12, MemoryMappedFileAccess.Read))
                 {
+                    // The start time tells the launcher from a later process given the same id; two
+                    // readings of it may differ by a little.
                     Process launcher = Process.GetProcessById(view.ReadInt32(0));
-                    return !launcher.HasExited && launcher.StartTime.ToUniversalTime().Ticks == view.ReadInt64(4);
+                    long started = launcher.StartTime.ToUniversalTime().Ticks;
+                    return !launcher.HasExited && Math.Abs(started - view.ReadInt64(4)) < TimeSpan.TicksPerSecond;
                 }
             }
             catch (Exception)

@@ -161,19 +161,17 @@ namespace TransitionsSample
             {
                 BeginShow();
                 using (Bitmap frame = new Bitmap(width, height))
-                using (Graphics g = Graphics.FromImage(frame))
                 {
-                    System.Windows.Forms.PaintEventArgs paint = new System.Windows.Forms.PaintEventArgs(g, new Rectangle(0, 0, width, height));
                     for (int index = 0; index < Images.Count && m_b_Playing; index++)
                     {
                         if (index > 0)
                         {
-                            RecordTransition(index, frame, paint, frameRecorded);
+                            RecordTransition(index, frame, frameRecorded);
                         }
                         int end = m_i_phase_start_ms + HoldTime(index);
                         while (m_i_current_second_ms < end && m_b_Playing)
                         {
-                            OnPaint(paint);
+                            DrawFrame(frame, null);
                             RecordFrame(frame, frameRecorded);
                         }
                         m_i_phase_start_ms = end;
@@ -195,7 +193,7 @@ namespace TransitionsSample
         /// steps five at a time) is recorded that many times, and once the transition has ended
         /// the new photo fills the rest of its time.
         /// </summary>
-        private void RecordTransition(int index, Bitmap frame, System.Windows.Forms.PaintEventArgs paint, Action<Bitmap> frameRecorded)
+        private void RecordTransition(int index, Bitmap frame, Action<Bitmap> frameRecorded)
         {
             AutoResetEvent stepped = new AutoResetEvent(false);
             _foregroundIndex = index;
@@ -213,15 +211,11 @@ namespace TransitionsSample
             while (m_i_current_second_ms < end && m_b_Playing)
             {
                 bool drawEffect = effect.IsTransitioning;
-                if (drawEffect)
-                {
-                    effect.Draw(paint.Graphics);
-                }
-                else
+                if (!drawEffect)
                 {
                     EndTransition();
-                    OnPaint(paint);
                 }
+                DrawFrame(frame, drawEffect ? effect : null);
                 for (int i = 0; i < repeat && m_i_current_second_ms < end; i++)
                 {
                     RecordFrame(frame, frameRecorded);
@@ -237,6 +231,26 @@ namespace TransitionsSample
             }
             EndTransition();
             m_i_phase_start_ms = end;
+        }
+
+        /// <summary>
+        /// Draws a frame of the transition, or else of the photo with its titles and animations,
+        /// on fresh Graphics and the control's background colour, as a paint on screen gets.
+        /// </summary>
+        private void DrawFrame(Bitmap frame, Transition effect)
+        {
+            using (Graphics g = Graphics.FromImage(frame))
+            {
+                g.Clear(BackColor);
+                if (effect != null)
+                {
+                    effect.Draw(g);
+                }
+                else
+                {
+                    OnPaint(new System.Windows.Forms.PaintEventArgs(g, new Rectangle(0, 0, frame.Width, frame.Height)));
+                }
+            }
         }
 
         private void RecordFrame(Bitmap frame, Action<Bitmap> frameRecorded)

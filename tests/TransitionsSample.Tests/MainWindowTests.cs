@@ -1,0 +1,163 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+namespace TransitionsSample.Tests
+{
+    /// <summary>
+    /// The main window: photos, preview, the strips' titles and animations, the music track.
+    /// </summary>
+    public class MainWindowTests
+    {
+        internal static FormMain Window()
+        {
+            FormMain window = new FormMain();
+            window.Show();
+            Find<NumericUpDown>(window, "numericSlide").Value = 1;
+            Find<NumericUpDown>(window, "numericTransition").Value = 1;
+            window.AddPhotos(new[] { TestFiles.Photo(Color.Red), TestFiles.Photo(Color.Lime), TestFiles.Photo(Color.Blue) });
+            Application.DoEvents();
+            return window;
+        }
+
+        internal static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true)[0];
+        }
+
+        /// <summary>
+        /// A mouse press on a strip, x pixels from its left edge.
+        /// </summary>
+        internal static void Press(Control strip, MouseButtons button, int x, int clicks = 1)
+        {
+            MouseEventArgs e = new MouseEventArgs(button, clicks, x, 10, 0);
+            string method = clicks == 2 ? "OnMouseDoubleClick" : "OnMouseDown";
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip, new object[] { e });
+            Application.DoEvents();
+        }
+
+        private static List<Bitmap> Record(FormMain window, int framesPerSecond = 10)
+        {
+            List<Bitmap> frames = new List<Bitmap>();
+            window.ucTransitions1.Record(160, 120, framesPerSecond, frame => frames.Add((Bitmap)frame.Clone()));
+            return frames;
+        }
+
+        private static int Count(Bitmap frame, Color color)
+        {
+            int count = 0;
+            for (int y = 0; y < frame.Height; y += 2)
+            {
+                for (int x = 0; x < frame.Width; x += 2)
+                {
+                    if (TestFiles.Near(frame.GetPixel(x, y), color))
+                    {
+                        count++;
+                    }
+                }
+            }
+            return count;
+        }
+
+        [Fact]
+        public void The_title_bar_shows_the_launchers_title_and_version()
+        {
+            Properties.Settings.Default.AppTitleBar = "Slides";
+            Properties.Settings.Default.AppVersion = "2.5";
+            using (FormMain window = new FormMain())
+            {
+                Assert.Equal("Slides 2.5", window.Text);
+            }
+        }
+
+        [Fact]
+        public void Play_shows_the_photos_on_screen_and_ends_on_the_last()
+        {
+            using (FormMain window = Window())
+            {
+                ucTransitions preview = window.ucTransitions1;
+                Bitmap shown = new Bitmap(preview.Width, preview.Height);
+                HashSet<string> seen = new HashSet<string>();
+
+                Find<Button>(window, "buttonPlay").PerformClick();
+                TestFiles.PumpUntil(() =>
+                {
+                    preview.DrawToBitmap(shown, new Rectangle(0, 0, shown.Width, shown.Height));
+                    Color middle = shown.GetPixel(shown.Width / 2, shown.Height / 2);
+                    seen.Add(TestFiles.Near(middle, Color.Red) ? "red" : TestFiles.Near(middle, Color.Lime) ? "green" :
+                        TestFiles.Near(middle, Color.Blue) ? "blue" : "between");
+                    return !preview.IsPlaying;
+                }, 20000);
+
+                Assert.Equal(new[] { "between", "blue", "green", "red" }, seen.OrderBy(s => s));
+                preview.DrawToBitmap(shown, new Rectangle(0, 0, shown.Width, shown.Height));
+                Assert.True(TestFiles.Near(shown.GetPixel(shown.Width / 2, shown.Height / 2), Color.Blue));
+            }
+        }
+
+        [Fact]
+        public void A_right_click_on_the_title_strip_adds_a_title_that_the_preview_shows_and_another_removes_it()
+        {
+            using (FormMain window = Window())
+            {
+                TextTitlesStrip strip = Find<TextTitlesStrip>(window, "textTitlesStrip1");
+                // 20 px into the first slide's transition part: second 0. The title shows at
+                // seconds 1 to 3, white on black.
+                Press(strip, MouseButtons.Right, 20);
+                strip.Refresh();
+
+                List<Bitmap> frames = Record(window);
+                Assert.Equal(0, Count(frames[5], Color.Black));
+                Assert.True(Count(frames[15], Color.Black) > 10);
+
+                Press(strip, MouseButtons.Right, 20);
+                frames = Record(window);
+                Assert.Equal(0, Count(frames[15], Color.Black));
+            }
+        }
+
+        [Fact]
+        public void A_right_click_on_the_animation_strip_adds_sprites_to_the_preview_and_a_double_click_changes_their_kind()
+        {
+            using (FormMain window = Window())
+            {
+                AnimStrip strip = Find<AnimStrip>(window, "animStrip1");
+                Press(strip, MouseButtons.Right, 20);
+                strip.Refresh();
+                Press(strip, MouseButtons.Left, 20, 2);
+
+                // Hearts were added and the double-click made them gifts, which are green: on
+                // the red and blue photos, still and at 24 frames a second, only gifts are
+                // green. They rise into sight while the clock reads seconds 1 to 3.
+                window.ucTransitions1.Images[1].Path = TestFiles.Photo(Color.Red);
+                List<Bitmap> frames = Record(window, 24);
+                Color gift = Color.Green;
+                Assert.True(frames.Skip(24).Take(24).Concat(frames.Skip(72).Take(24)).Any(f => Count(f, gift) > 0));
+                Assert.Equal(0, Count(frames[10], gift));
+            }
+        }
+
+        [Fact]
+        public void A_picked_WAV_file_shows_its_waveform_in_the_music_strip()
+        {
+            using (FormMain window = Window())
+            {
+                AudioTrackSpectrumImage strip = Find<AudioTrackSpectrumImage>(window, "audioTrackSpectrumImage1");
+                window.SetMusicTrack(TestFiles.Tone(3));
+                strip.Refresh();
+
+                Assert.True(File.Exists(string.Format("{0}Spectrum{1}.png", strip.s_Temp_Path, strip.ispectrumnumber)));
+                Assert.NotNull(strip.BackgroundImage);
+                Assert.Equal(3, strip.m_durationinseconds);
+                Bitmap wave = (Bitmap)strip.BackgroundImage;
+                Assert.NotEqual(wave.GetPixel(wave.Width / 2, wave.Height / 2).ToArgb(), Color.White.ToArgb());
+                Assert.Equal(wave.GetPixel(wave.Width / 2, 1).ToArgb(), Color.White.ToArgb());
+            }
+        }
+    }
+}

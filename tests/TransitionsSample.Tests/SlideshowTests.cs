@@ -1,0 +1,166 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using Xunit;
+
+namespace TransitionsSample.Tests
+{
+    /// <summary>
+    /// The control plays photos with their transitions, titles and animations, frame by frame.
+    /// </summary>
+    public class SlideshowTests
+    {
+        // Each photo holds 1 s and comes in over 1 s; the first also holds for its transition
+        // time. At 10 frames a second: red 0-19, to green 20-29, green 30-39, to blue 40-49,
+        // blue 50-59.
+        private static ucTransitions Show(TransitionEffects effect)
+        {
+            ucTransitions show = new ucTransitions();
+            foreach (Color color in new[] { Color.Red, Color.Lime, Color.Blue })
+            {
+                ImageEntry entry = new ImageEntry();
+                entry.Path = TestFiles.Photo(color);
+                entry.TransitionEffect = effect;
+                entry.DurationOfSlide = 1000;
+                entry.DurationOfTransition = 1000;
+                show.Images.Add(entry);
+            }
+            return show;
+        }
+
+        private static List<Bitmap> Record(ucTransitions show)
+        {
+            List<Bitmap> frames = new List<Bitmap>();
+            show.Record(160, 120, 10, frame => frames.Add((Bitmap)frame.Clone()));
+            return frames;
+        }
+
+        private static int Count(Bitmap frame, Color color)
+        {
+            return Count(frame, color, new Rectangle(0, 0, frame.Width, frame.Height));
+        }
+
+        /// <summary>
+        /// Pixels near the colour, on a grid of every other pixel.
+        /// </summary>
+        private static int Count(Bitmap frame, Color color, Rectangle area)
+        {
+            int count = 0;
+            for (int y = area.Top; y < area.Bottom; y += 2)
+            {
+                for (int x = area.Left; x < area.Right; x += 2)
+                {
+                    if (TestFiles.Near(frame.GetPixel(x, y), color))
+                    {
+                        count++;
+                    }
+                }
+            }
+            return count;
+        }
+
+        [Theory]
+        [InlineData(TransitionEffects.Fade)]
+        [InlineData(TransitionEffects.SlideLeft)]
+        [InlineData(TransitionEffects.Dissolve)]
+        [InlineData(TransitionEffects.ZoomIn)]
+        [InlineData(TransitionEffects.SlideWipeByBlock)]
+        public void Recording_shows_the_first_photo_then_goes_over_to_the_next_and_ends_on_the_last(TransitionEffects effect)
+        {
+            List<Bitmap> frames = Record(Show(effect));
+
+            Assert.Equal(60, frames.Count);
+            Assert.Equal(4800, Count(frames[0], Color.Red));
+            Assert.True(frames.Skip(21).Take(8).Any(f => Count(f, Color.Red) < 4800 && Count(f, Color.Lime) < 4800 && Count(f, Color.Black) < 4800),
+                "no frame of the transition mixes or moves the photos");
+            Assert.Equal(4800, Count(frames[35], Color.Lime));
+            Assert.Equal(4800, Count(frames[59], Color.Blue));
+        }
+
+        public static IEnumerable<object[]> Effects()
+        {
+            for (TransitionEffects effect = TransitionEffects.None; effect < TransitionEffects.END; effect++)
+            {
+                yield return new object[] { effect };
+            }
+        }
+
+        [Theory]
+        [MemberData(nameof(Effects))]
+        public void Every_effect_plays_to_its_end(TransitionEffects effect)
+        {
+            List<Bitmap> frames = Record(Show(effect));
+
+            Assert.Equal(60, frames.Count);
+            Assert.Equal(4800, Count(frames[30], Color.Lime));
+            Assert.Equal(4800, Count(frames[50], Color.Blue));
+        }
+
+        [Fact]
+        public void A_title_shows_only_within_its_seconds()
+        {
+            ucTransitions show = Show(TransitionEffects.Fade);
+            // From second 0 for 2 s: shown while the clock reads second 1.
+            show.AddLast(0, 2, "TITLE", true, Color.White, 4, "Arial", 20, 0, 0, Color.Black);
+
+            List<Bitmap> frames = Record(show);
+
+            Assert.Equal(0, Count(frames[5], Color.Black));
+            Assert.True(Count(frames[15], Color.Black) > 10);
+            Assert.Equal(0, Count(frames[25], Color.Black));
+        }
+
+        [Fact]
+        public void Animation_sprites_rise_over_the_photo_in_their_seconds()
+        {
+            ucTransitions show = Show(TransitionEffects.None);
+            // Balloons from second 0 for 2 s; they start below the frame and rise while the clock
+            // reads second 1, so with 40 of them some come into sight.
+            show.AddLastAnimation(0, 2, 0, 0, 3, 40, 33, false, new LinkedList<AnimationPNGUnit>());
+
+            List<Bitmap> frames = Record(show);
+
+            Color balloon = Color.RoyalBlue;
+            Assert.Equal(0, Count(frames[5], balloon));
+            Assert.True(Enumerable.Range(10, 10).Any(i => Count(frames[i], balloon) > 0));
+        }
+
+        [Fact]
+        public void Only_trial_recordings_carry_the_evaluation_notice()
+        {
+            Rectangle corner = new Rectangle(0, 0, 160, 24);
+            try
+            {
+                Properties.Settings.Default.TrialVersion = true;
+                List<Bitmap> trial = Record(Show(TransitionEffects.SlideLeft));
+                Properties.Settings.Default.TrialVersion = false;
+                List<Bitmap> paid = Record(Show(TransitionEffects.SlideLeft));
+
+                // The green-to-blue transition: nothing red but the notice.
+                Assert.True(Enumerable.Range(41, 8).All(i => Count(trial[i], Color.Red, corner) > 0));
+                Assert.True(Enumerable.Range(41, 8).All(i => Count(paid[i], Color.Red, corner) == 0));
+            }
+            finally
+            {
+                Properties.Settings.Default.TrialVersion = true;
+            }
+        }
+
+        [Fact]
+        public void Stop_ends_a_recording_early()
+        {
+            ucTransitions show = Show(TransitionEffects.Fade);
+            int frames = 0;
+            int recorded = show.Record(160, 120, 10, frame =>
+            {
+                if (++frames == 25)
+                {
+                    show.Stop();
+                }
+            });
+
+            Assert.Equal(25, recorded);
+        }
+    }
+}
