@@ -30,6 +30,11 @@ namespace TransitionsSample
             string videos = Environment.GetFolderPath(Environment.SpecialFolder.MyVideos);
             textOutputFolder.Text = Directory.Exists(videos) ? videos : Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             mP4H264AVCVideomp4ToolStripMenuItem_Click(mP4H264AVCVideomp4ToolStripMenuItem, EventArgs.Empty);
+            // Mono raises no MouseClick on a drop-down list, only MouseUp.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                m_cmb_Format_Output.MouseUp += comboBoxTargetFormat_MouseClick;
+            }
             SetLang();
         }
 
@@ -134,6 +139,7 @@ namespace TransitionsSample
 
         private void comboBoxTargetFormat_MouseClick(object sender, MouseEventArgs e)
         {
+            m_cmb_Format_Output.DroppedDown = false;
             contextMenuStripVideoTarget.Show(m_cmb_Format_Output, 0, m_cmb_Format_Output.Height);
         }
 

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -17,6 +18,7 @@ namespace TransitionsSample
     public partial class FormExportVideo
     {
         private Thread recordThread;
+        private string recordError;
         private volatile int recordedFrames;
         private int expectedFrames;
         private string framesFolder;
@@ -70,6 +72,7 @@ namespace TransitionsSample
         private void timerStartSlideshowCreation_Tick(object sender, EventArgs e)
         {
             timerStartSlideshowCreation.Stop();
+            outputPath = null;
             ucTransitions show = frmMain.ucTransitions1;
             show.Stop();
             show.EmptyListTextTitles();
@@ -94,13 +97,25 @@ namespace TransitionsSample
             }
             expectedFrames = Math.Max(1, (int)(milliseconds * fps / 1000));
             recordedFrames = 0;
+            recordError = null;
+            ffmpeg = null;
             framesFolder = Path.Combine(Path.GetTempPath(), "slideshow-frames-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(framesFolder);
-            recordThread = new Thread(() => show.Record(size.Width, size.Height, fps, frame =>
+            recordThread = new Thread(() =>
             {
-                frame.Save(Path.Combine(framesFolder, recordedFrames.ToString("D6") + ".png"), ImageFormat.Png);
-                recordedFrames++;
-            }));
+                try
+                {
+                    show.Record(size.Width, size.Height, fps, frame =>
+                    {
+                        frame.Save(Path.Combine(framesFolder, recordedFrames.ToString("D6") + ".png"), ImageFormat.Png);
+                        recordedFrames++;
+                    });
+                }
+                catch (Exception ex)
+                {
+                    recordError = ex.Message;
+                }
+            });
             recordThread.Start();
             timerCheckOnCreationStep1.Start();
         }
@@ -113,7 +128,7 @@ namespace TransitionsSample
                 return;
             }
             timerCheckOnCreationStep1.Stop();
-            if (b_User_Canceled || recordedFrames == 0)
+            if (b_User_Canceled || recordedFrames == 0 || recordError != null)
             {
                 timerStartStep3.Start();
             }
@@ -187,17 +202,25 @@ namespace TransitionsSample
             Directory.Delete(framesFolder, true);
             if (b_User_Canceled)
             {
+                if (outputPath != null && File.Exists(outputPath))
+                {
+                    File.Delete(outputPath);
+                }
                 label20.Text = "Canceled.";
             }
-            else if (ffmpeg != null && ffmpeg.ExitCode == 0)
+            else if (ffmpeg == null)
+            {
+                label20.Text = "Recording failed: " + (recordError ?? "no frames");
+            }
+            else if (ffmpeg.ExitCode == 0)
             {
                 progressBar1.Value = 100;
                 label20.Text = "Saved " + outputPath;
             }
             else
             {
-                string log = ffmpegLog == null ? "" : ffmpegLog.ToString().Trim();
-                label20.Text = "FFmpeg failed: " + log.Substring(log.LastIndexOf('\n') + 1);
+                string[] log = ffmpegLog.ToString().Trim().Split('\n');
+                label20.Text = "FFmpeg failed: " + (log.LastOrDefault(line => line.Contains("rror")) ?? log.Last());
             }
             ffmpeg = null;
             btnCancel.Visible = false;
@@ -281,9 +304,9 @@ namespace TransitionsSample
             switch (m_video_encoder)
             {
                 case VideoEncoder.veDivX:
-                    return "mpeg4 -vtag DIVX";
+                    return "mpeg4";
                 case VideoEncoder.veXviD:
-                    return "libxvid -vtag XVID";
+                    return "libxvid";
                 case VideoEncoder.veH264:
                     return "libx264";
                 case VideoEncoder.veMPEG4:
@@ -366,6 +389,10 @@ namespace TransitionsSample
             else
             {
                 a.Append(" -c:v ").Append(VideoCodec()).Append(" -pix_fmt yuv420p");
+                if (m_video_format == VideoFormat.vfAVI && (m_video_encoder == VideoEncoder.veDivX || m_video_encoder == VideoEncoder.veXviD))
+                {
+                    a.Append(m_video_encoder == VideoEncoder.veDivX ? " -vtag DIVX" : " -vtag XVID");
+                }
                 if (m_video_bitrate != VideoBitRate.vbrKeepOriginal)
                 {
                     a.Append(" -b:v ").Append(Readable(m_video_bitrate)).Append('k');

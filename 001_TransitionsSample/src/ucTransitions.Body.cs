@@ -106,11 +106,6 @@ namespace TransitionsSample
             List_Animation_Titles.AddLast(tu);
         }
 
-        public bool IsPlaying
-        {
-            get { return m_b_Playing; }
-        }
-
         /// <summary>
         /// Plays the show on screen from its start.
         /// </summary>

@@ -91,8 +91,11 @@ namespace TransitionsSample.Tests
                     Color middle = shown.GetPixel(shown.Width / 2, shown.Height / 2);
                     seen.Add(TestFiles.Near(middle, Color.Red) ? "red" : TestFiles.Near(middle, Color.Lime) ? "green" :
                         TestFiles.Near(middle, Color.Blue) ? "blue" : "between");
-                    return !preview.IsPlaying;
+                    return seen.Contains("blue");
                 }, 20000);
+                // The last photo holds for 1 s, and the show ends on it.
+                DateTime end = DateTime.Now.AddSeconds(2);
+                TestFiles.PumpUntil(() => DateTime.Now > end, 5000);
 
                 Assert.Equal(new[] { "between", "blue", "green", "red" }, seen.OrderBy(s => s));
                 preview.DrawToBitmap(shown, new Rectangle(0, 0, shown.Width, shown.Height));
