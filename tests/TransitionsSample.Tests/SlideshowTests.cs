@@ -97,6 +97,24 @@ namespace TransitionsSample.Tests
             Assert.Equal(4800, Count(frames[50], Color.Blue));
         }
 
+        [Theory]
+        [InlineData(ImageDrawMode.Zoom, 160 * 80)]
+        [InlineData(ImageDrawMode.Stretch, 160 * 120)]
+        [InlineData(ImageDrawMode.Copy, 80 * 40)]
+        public void A_photo_is_fitted_to_the_frame_as_its_size_mode_says(ImageDrawMode mode, int pixels)
+        {
+            ucTransitions show = new ucTransitions();
+            ImageEntry entry = new ImageEntry();
+            entry.Path = TestFiles.Photo(Color.Red, 80, 40);
+            entry.SizeMode = mode;
+            show.Images.Add(entry);
+
+            List<Bitmap> frames = Record(show);
+
+            // Scaling blurs the photo's edge by a pixel or two.
+            Assert.InRange(Count(frames[0], Color.Red), pixels * 95 / 400, pixels / 4);
+        }
+
         [Fact]
         public void A_title_shows_only_within_its_seconds()
         {
