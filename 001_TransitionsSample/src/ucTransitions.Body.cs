@@ -440,7 +440,7 @@ namespace TransitionsSample
         /// Turns the image by angle degrees (clockwise on screen) about its centre, on a
         /// transparent bitmap of the same size; the corners that turn out of it are cut off.
         /// </summary>
-        public static Bitmap RotateImage(Image image, float angle)
+        private static Bitmap RotateImage(Image image, float angle)
         {
             Bitmap rotated = new Bitmap(image.Width, image.Height);
             using (Graphics g = Graphics.FromImage(rotated))
@@ -454,7 +454,7 @@ namespace TransitionsSample
             return rotated;
         }
 
-        public static Image RotateImage2(Image image, int angle)
+        private static Image RotateImage2(Image image, int angle)
         {
             return RotateImage(image, angle);
         }
