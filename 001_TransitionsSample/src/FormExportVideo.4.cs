@@ -57,11 +57,22 @@ namespace TransitionsSample
             }
         }
 
+        /// <summary>
+        /// Closing in the middle of an export cancels it, and its frames go with it.
+        /// </summary>
         private void FormExportVideo_FormClosing(object sender, FormClosingEventArgs e)
         {
             if (!button1.Visible)
             {
                 btnCancel_Click(sender, e);
+                if (recordThread != null)
+                {
+                    recordThread.Join();
+                }
+                if (framesFolder != null && Directory.Exists(framesFolder))
+                {
+                    Directory.Delete(framesFolder, true);
+                }
             }
         }
 
