@@ -190,7 +190,14 @@ namespace TransitionsSample
         /// </summary>
         private void RecordTransition(int index, Bitmap frame, Action<Bitmap> frameRecorded)
         {
-            AutoResetEvent stepped = new AutoResetEvent(false);
+            using (AutoResetEvent stepped = new AutoResetEvent(false))
+            {
+                RecordTransition(index, frame, frameRecorded, stepped);
+            }
+        }
+
+        private void RecordTransition(int index, Bitmap frame, Action<Bitmap> frameRecorded, AutoResetEvent stepped)
+        {
             _foregroundIndex = index;
             _foreground = ResizeImageToFit(index);
             Transition effect = CreateEffect(index, (int)(1000 / m_d_frames_per_second));
@@ -300,11 +307,10 @@ namespace TransitionsSample
         private Transition CreateEffect(int index, int stepTime)
         {
             ImageEntry entry = Images[index];
-            int width = m_b_Recording_Mode ? rec_width : ClientSize.Width;
-            int height = m_b_Recording_Mode ? rec_height : ClientSize.Height;
+            Size play = PlaySize();
             Transition effect = Transition.CreateTransition(entry.TransitionEffect, _foreground, _background, _foreground,
                 entry.DurationOfTransition, entry.DurationOfSlide, stepTime, 0, Properties.Settings.Default.TrialVersion,
-                m_i_current_second_ms, List_Text_Titles, rec_width, rec_height, width, height, List_Animation_Titles);
+                m_i_current_second_ms, List_Text_Titles, rec_width, rec_height, play.Width, play.Height, List_Animation_Titles);
             effect._recordingmode = m_b_Recording_Mode;
             _effect = effect;
             _transitioning = true;
@@ -393,8 +399,9 @@ namespace TransitionsSample
         /// </summary>
         private Bitmap ResizeImageToFit(int index)
         {
-            int width = m_b_Recording_Mode ? rec_width : ClientSize.Width;
-            int height = m_b_Recording_Mode ? rec_height : ClientSize.Height;
+            Size play = PlaySize();
+            int width = play.Width;
+            int height = play.Height;
             if (index < 0 || index >= Images.Count || width <= 0 || height <= 0)
             {
                 return null;
@@ -423,6 +430,14 @@ namespace TransitionsSample
                 }
             }
             return fitted;
+        }
+
+        /// <summary>
+        /// The size the show is played at: the recording's, or else the control's.
+        /// </summary>
+        private Size PlaySize()
+        {
+            return m_b_Recording_Mode ? new Size(rec_width, rec_height) : ClientSize;
         }
 
         private Bitmap ResizeImage(Bitmap image, int width, int height)
