@@ -329,7 +329,7 @@ namespace TransitionsSample {
                             }
                             else
                             {
-                                startxupsliding = (80 * (tu.i_start_in_seconds - (slide.positiontimelineinseconds - slide.durationoftransitioninseconds - slide.durationinseconds) + slide.durationinseconds)) / slide.durationinseconds;
+                                startxupsliding = 80 + (80 * (tu.i_start_in_seconds - (slide.positiontimelineinseconds - slide.durationinseconds))) / slide.durationinseconds;
                             }
 
                             if (tu.i_start_in_seconds + tu.i_duration_in_seconds >= slide.positiontimelineinseconds - (slide.durationoftransitioninseconds + slide.durationinseconds)
@@ -339,7 +339,7 @@ namespace TransitionsSample {
                             }
                             else
                             {
-                                endupsliding = (80 * (tu.i_start_in_seconds + tu.i_duration_in_seconds - (slide.positiontimelineinseconds - slide.durationoftransitioninseconds - slide.durationinseconds) + slide.durationinseconds)) / slide.durationinseconds;
+                                endupsliding = 80 + (80 * (tu.i_start_in_seconds + tu.i_duration_in_seconds - (slide.positiontimelineinseconds - slide.durationinseconds))) / slide.durationinseconds;
                             }
 
                             tu.i_x_start_in_image = startx + startxupsliding;
@@ -363,21 +363,21 @@ namespace TransitionsSample {
                             tu = List_Text_Titles.ElementAt(n);
                             break;
                         }
-                        else if (tu.i_start_in_seconds >= slide.positiontimelineinseconds - (slide.durationoftransitioninseconds + slide.durationinseconds) && tu.i_start_in_seconds < slide.positiontimelineinseconds - slide.durationoftransitioninseconds)
+                        else if (tu.i_start_in_seconds >= slide.positiontimelineinseconds - (slide.durationoftransitioninseconds + slide.durationinseconds) && tu.i_start_in_seconds < slide.positiontimelineinseconds - slide.durationinseconds)
                         {
                             // The animation starts in this slide but ends after it. Its end is
                             // left at -1 until a later slide closes it, and b_partialized carries
                             // that state to the next iterations.
                             int startxupsliding = 0;
                             int endupsliding = 80;
-                            startxupsliding = (80 * (tu.i_start_in_seconds - slide.positiontimelineinseconds + slide.durationoftransitioninseconds)) / slide.durationoftransitioninseconds;
+                            startxupsliding = (80 * (tu.i_start_in_seconds - (slide.positiontimelineinseconds - (slide.durationoftransitioninseconds + slide.durationinseconds)))) / slide.durationoftransitioninseconds;
                             xend_page_owned = endupsliding - startxupsliding;
                             tu.i_x_start_in_image = startx + startxupsliding;
                             // -1 marks an open end. If no later slide closes it, the bar keeps
                             // this value when drawn.
                             tu.i_x_end_in_image = -1;
                             b_partialized = true;
-                            int iindur = (slide.durationoftransitioninseconds * startxupsliding) / 80;
+                            int iindur = slide.positiontimelineinseconds - tu.i_start_in_seconds;
                             i_duration_in_seconds_owned -= iindur;
                             AnimationUnit2 tu2 = new AnimationUnit2();
                             tu2.i_start_in_seconds = tu.i_start_in_seconds;
@@ -391,19 +391,19 @@ namespace TransitionsSample {
                             tu2.List_Animation_Images = tu.List_Animation_Images;
                             Replace_TextTitleUnit(n, tu2);
                             tu = List_Text_Titles.ElementAt(n);
-                            startx = startx + 80;
+                            startx = startx + 160;
                         }
                         else if (tu.i_start_in_seconds >= slide.positiontimelineinseconds - slide.durationinseconds && tu.i_start_in_seconds < slide.positiontimelineinseconds)
                         {
                             int startxupsliding = 0;
                             int endupsliding = 80;
-                            startxupsliding = (80 * (tu.i_start_in_seconds - slide.positiontimelineinseconds + slide.durationinseconds)) / slide.durationinseconds;
+                            startxupsliding = 80 + (80 * (tu.i_start_in_seconds - slide.positiontimelineinseconds + slide.durationinseconds)) / slide.durationinseconds;
                             xend_page_owned = endupsliding - startxupsliding;
                             tu.i_x_start_in_image = startx + startxupsliding;
                             tu.i_x_end_in_image = -1;
                             b_partialized = true;
-                            int iindur = (slide.durationinseconds * startxupsliding) / 80;
-                            i_duration_in_seconds_owned -= -iindur;
+                            int iindur = slide.positiontimelineinseconds - tu.i_start_in_seconds;
+                            i_duration_in_seconds_owned -= iindur;
                             AnimationUnit2 tu2 = new AnimationUnit2();
                             tu2.i_start_in_seconds = tu.i_start_in_seconds;
                             tu2.i_duration_in_seconds = tu.i_duration_in_seconds;
@@ -416,7 +416,7 @@ namespace TransitionsSample {
                             tu2.List_Animation_Images = tu.List_Animation_Images;
                             Replace_TextTitleUnit(n, tu2);
                             tu = List_Text_Titles.ElementAt(n);
-                            startx = startx + 80;
+                            startx = startx + 160;
                         }
                         else
                         {
@@ -435,7 +435,7 @@ namespace TransitionsSample {
                                     }
                                     else
                                     {
-                                        endupsliding = 80 + (80 * i_duration_in_seconds_owned) / slide.durationinseconds;
+                                        endupsliding = 80 + (80 * (i_duration_in_seconds_owned - slide.durationoftransitioninseconds)) / slide.durationinseconds;
                                     }
                                     b_partialized = false;
                                     tu.i_x_end_in_image = startx + endupsliding;

@@ -30,7 +30,7 @@ namespace TransitionsSample
         }
 
         /// <summary>
-        /// A new title or animation lasts this long; both show from the second after they start.
+        /// A new title or animation lasts at most this long; both show from the second after they start.
         /// </summary>
         private const int ItemSeconds = 4;
         private const int SpritesPerAnimation = 6;
@@ -172,11 +172,26 @@ namespace TransitionsSample
             }
         }
 
+        /// <summary>
+        /// The seconds a new title or animation starting at start gets: ItemSeconds, or the
+        /// seconds left in the show when fewer, and 0 at or past its end.
+        /// </summary>
+        private int ItemDuration(int start)
+        {
+            int length = 0;
+            foreach (ImageEntry entry in ucTransitions1.Images)
+            {
+                length += entry.DurationOfTransition / 1000 + entry.DurationOfSlide / 1000;
+            }
+            return Math.Max(0, Math.Min(ItemSeconds, length - start));
+        }
+
         private void textTitlesStrip1_MouseRightClick(object sender, EventArgs e)
         {
-            if (ucTransitions1.Images.Count > 0)
+            int duration = ItemDuration(textTitlesStrip1.isecofmousedown);
+            if (duration > 0)
             {
-                titles.Add(new Title { start = textTitlesStrip1.isecofmousedown, duration = ItemSeconds, text = "Title" });
+                titles.Add(new Title { start = textTitlesStrip1.isecofmousedown, duration = duration, text = "Title" });
                 UpdateTimeline();
             }
         }
@@ -200,9 +215,10 @@ namespace TransitionsSample
 
         private void animStrip1_MouseRightClick(object sender, EventArgs e)
         {
-            if (ucTransitions1.Images.Count > 0)
+            int duration = ItemDuration(animStrip1.isecofmousedown);
+            if (duration > 0)
             {
-                animations.Add(new Animation { start = animStrip1.isecofmousedown, duration = ItemSeconds });
+                animations.Add(new Animation { start = animStrip1.isecofmousedown, duration = duration });
                 UpdateTimeline();
             }
         }

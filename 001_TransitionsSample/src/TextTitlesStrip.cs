@@ -247,8 +247,7 @@ namespace TransitionsSample
                             }
                             else
                             {
-                                ix1 = 80 * (tu.i_start_in_seconds - (ss.positiontimelineinseconds -
-                                    ss.durationoftransitioninseconds - ss.durationinseconds) + ss.durationinseconds) / ss.durationinseconds;
+                                ix1 = 80 + 80 * (tu.i_start_in_seconds - (ss.positiontimelineinseconds - ss.durationinseconds)) / ss.durationinseconds;
                             }
                             if (tu.i_start_in_seconds + tu.i_duration_in_seconds >=
                                             ss.positiontimelineinseconds - (ss.durationoftransitioninseconds + ss.durationinseconds) &&
@@ -259,8 +258,7 @@ namespace TransitionsSample
                             }
                             else
                             {
-                                ix2 = 80 * (tu.i_start_in_seconds + tu.i_duration_in_seconds - (ss.positiontimelineinseconds -
-                                    ss.durationoftransitioninseconds - ss.durationinseconds) + ss.durationinseconds) / ss.durationinseconds;
+                                ix2 = 80 + 80 * (tu.i_start_in_seconds + tu.i_duration_in_seconds - (ss.positiontimelineinseconds - ss.durationinseconds)) / ss.durationinseconds;
                             }
                             tu.i_x_start_in_image = iwim + ix1;
                             tu.i_x_end_in_image = iwim + ix2;
@@ -284,17 +282,17 @@ namespace TransitionsSample
                         }
                         else if (tu.i_start_in_seconds >=
                             ss.positiontimelineinseconds - (ss.durationoftransitioninseconds + ss.durationinseconds) &&
-                            tu.i_start_in_seconds < ss.positiontimelineinseconds - ss.durationoftransitioninseconds)
+                            tu.i_start_in_seconds < ss.positiontimelineinseconds - ss.durationinseconds)
                         {
                             int ix1 = 0;
                             int ix2 = 80;  
-                            ix1 = 80 * (tu.i_start_in_seconds - (ss.positiontimelineinseconds - ss.durationoftransitioninseconds)) / ss.durationoftransitioninseconds; 
+                            ix1 = 80 * (tu.i_start_in_seconds - (ss.positiontimelineinseconds - (ss.durationoftransitioninseconds + ss.durationinseconds))) / ss.durationoftransitioninseconds;
                             iwd = ix2 - ix1;
                             bduration = true;
                             int ixx = 0;
-                            // Turns the pixel offset back into seconds. iduration then holds the
-                            // seconds still to be placed in the following slides.
-                            ixx = ss.durationoftransitioninseconds * ix1 / 80;
+                            // The seconds from the start to this slide's end come off, so iduration
+                            // then holds the seconds still to be placed in the following slides.
+                            ixx = ss.positiontimelineinseconds - tu.i_start_in_seconds;
                             iduration = iduration - ixx;
 
                             tu.i_x_start_in_image = iwim + ix1;
@@ -311,7 +309,7 @@ namespace TransitionsSample
                             tunew.i_x_end_in_image = tu.i_x_end_in_image;
                             Replace_TextTitleUnit(j, tunew);
                             tu = this.List_Text_Titles.ElementAt(j);
-                            iwim += 80;
+                            iwim += 160;
                         }
                         else if (tu.i_start_in_seconds >=
                                       ss.positiontimelineinseconds - ss.durationinseconds &&
@@ -319,12 +317,12 @@ namespace TransitionsSample
                         {
                             int ix1 = 0;
                             int ix2 = 80;
-                            ix1 = 80 * (tu.i_start_in_seconds - (ss.positiontimelineinseconds - ss.durationinseconds)) / ss.durationinseconds;  
+                            ix1 = 80 + 80 * (tu.i_start_in_seconds - (ss.positiontimelineinseconds - ss.durationinseconds)) / ss.durationinseconds;
                             iwd = ix2 - ix1;
                             bduration = true;
                             int ixx = 0;
-                            ixx = ss.durationinseconds * ix1 / 80;
-                            iduration = iduration - (-ixx);
+                            ixx = ss.positiontimelineinseconds - tu.i_start_in_seconds;
+                            iduration = iduration - ixx;
 
                             tu.i_x_start_in_image = iwim + ix1;
                             tu.i_x_end_in_image = -1;
@@ -340,7 +338,7 @@ namespace TransitionsSample
                             tunew.i_x_end_in_image = tu.i_x_end_in_image;
                             Replace_TextTitleUnit(j, tunew);
                             tu = this.List_Text_Titles.ElementAt(j);
-                            iwim += 80;
+                            iwim += 160;
                         }
                         else
                         {
@@ -359,7 +357,7 @@ namespace TransitionsSample
                                     }
                                     else
                                     {
-                                        ix2 = 80 + 80 * iduration / ss.durationinseconds;
+                                        ix2 = 80 + 80 * (iduration - ss.durationoftransitioninseconds) / ss.durationinseconds;
                                     }
                                     bduration = false;
 

@@ -14,12 +14,12 @@ namespace TransitionsSample.Tests
     /// </summary>
     public class MainWindowTests
     {
-        internal static FormMain Window()
+        internal static FormMain Window(int seconds = 1)
         {
             FormMain window = new FormMain();
             window.Show();
-            Find<NumericUpDown>(window, "numericSlide").Value = 1;
-            Find<NumericUpDown>(window, "numericTransition").Value = 1;
+            Find<NumericUpDown>(window, "numericSlide").Value = seconds;
+            Find<NumericUpDown>(window, "numericTransition").Value = seconds;
             window.AddPhotos(new[] { TestFiles.Photo(Color.Red), TestFiles.Photo(Color.Lime), TestFiles.Photo(Color.Blue) });
             Application.DoEvents();
             return window;
@@ -46,6 +46,16 @@ namespace TransitionsSample.Tests
             List<Bitmap> frames = new List<Bitmap>();
             window.ucTransitions1.Record(160, 120, framesPerSecond, frame => frames.Add((Bitmap)frame.Clone()));
             return frames;
+        }
+
+        /// <summary>
+        /// The x of every bar pixel along a strip's top rows, as the strip paints itself.
+        /// </summary>
+        private static List<int> Bar(Control strip)
+        {
+            Bitmap shown = new Bitmap(strip.Width, strip.Height);
+            strip.DrawToBitmap(shown, new Rectangle(0, 0, shown.Width, shown.Height));
+            return Enumerable.Range(0, shown.Width).Where(x => shown.GetPixel(x, 2).ToArgb() == Color.SteelBlue.ToArgb()).ToList();
         }
 
         private static int Count(Bitmap frame, Color color)
@@ -142,6 +152,45 @@ namespace TransitionsSample.Tests
                 Color gift = Color.Green;
                 Assert.True(frames.Skip(24).Take(24).Concat(frames.Skip(72).Take(24)).Any(f => Count(f, gift) > 0));
                 Assert.Equal(0, Count(frames[10], gift));
+            }
+        }
+
+        [Fact]
+        public void A_bar_spanning_two_slides_lies_over_the_seconds_that_clicks_there_give()
+        {
+            // Three slides of 3 s transition and 3 s own time, 160 px each. x = 110 is 30 px into
+            // the first slide's own time, second 4. The new item lasts to second 8, 2 s into the
+            // second slide's transition: 160 + 80 * 2 / 3 = 213.
+            using (FormMain window = Window(3))
+            {
+                foreach (Control strip in new Control[] { Find<TextTitlesStrip>(window, "textTitlesStrip1"), Find<AnimStrip>(window, "animStrip1") })
+                {
+                    Press(strip, MouseButtons.Right, 110);
+                    List<int> bar = Bar(strip);
+                    Assert.Equal(106, bar.First());
+                    Assert.Equal(212, bar.Last());
+                    Assert.Equal(107, bar.Count);
+                }
+            }
+        }
+
+        [Fact]
+        public void A_title_near_the_end_of_the_show_lasts_to_its_end_and_none_is_added_past_it()
+        {
+            using (FormMain window = Window(3))
+            {
+                TextTitlesStrip strip = Find<TextTitlesStrip>(window, "textTitlesStrip1");
+                // x = 400 is second 15 of the 18 s show, so the title gets 15 to 18 s.
+                Press(strip, MouseButtons.Right, 400);
+                List<int> bar = Bar(strip);
+                Assert.Equal(400, bar.First());
+                Assert.Equal(479, bar.Last());
+
+                Press(strip, MouseButtons.Right, 450);
+                Assert.Empty(Bar(strip));
+                // x = 500 lies past the last slide: second 18, the show's end.
+                Press(strip, MouseButtons.Right, 500);
+                Assert.Empty(Bar(strip));
             }
         }
 
