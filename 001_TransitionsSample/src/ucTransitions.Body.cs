@@ -178,6 +178,16 @@ namespace TransitionsSample
                 m_b_Playing = false;
                 m_b_Recording_Mode = false;
                 _transitioning = false;
+                // The preview shows the current photo fitted to the control again.
+                Bitmap fitted = ResizeImageToFit(_backgroundIndex);
+                lock (_imageLock)
+                {
+                    _background = fitted;
+                }
+                if (IsHandleCreated)
+                {
+                    BeginInvoke((Action)Invalidate);
+                }
             }
             return m_i_recorded_frames;
         }

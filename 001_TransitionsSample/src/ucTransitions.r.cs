@@ -1228,7 +1228,7 @@ namespace TransitionsSample {
                     }
 
                     _currentStep = (int)(_currentStep + _stepTime);
-                    _distance = Math.Min(_clientRectangle.Width * _currentStep / _transitionTime, _clientRectangle.Width);
+                    _distance = Math.Min(_clientRectangle.Height * _currentStep / _transitionTime, _clientRectangle.Height);
                     _fade = Math.Min(1.0f, _currentStep / (float)_transitionTime);
 
                     _cmBg.Matrix33 = 1.0f - _fade;

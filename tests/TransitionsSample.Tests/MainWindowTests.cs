@@ -156,6 +156,22 @@ namespace TransitionsSample.Tests
         }
 
         [Fact]
+        public void After_a_recording_at_another_size_the_preview_shows_the_photo_fitted_to_it()
+        {
+            using (FormMain window = Window())
+            {
+                ucTransitions preview = window.ucTransitions1;
+                preview.Record(320, 240, 10, frame => { });
+                Application.DoEvents();
+
+                // The last, 4:3 photo fills the control's height, centred.
+                Bitmap shown = new Bitmap(preview.Width, preview.Height);
+                preview.DrawToBitmap(shown, new Rectangle(0, 0, shown.Width, shown.Height));
+                Assert.True(TestFiles.Near(shown.GetPixel(shown.Width / 2 + shown.Height / 2, shown.Height - 5), Color.Blue));
+            }
+        }
+
+        [Fact]
         public void A_bar_spanning_two_slides_lies_over_the_seconds_that_clicks_there_give()
         {
             // Three slides of 3 s transition and 3 s own time, 160 px each. x = 110 is 30 px into

@@ -116,6 +116,17 @@ namespace TransitionsSample.Tests
         }
 
         [Fact]
+        public void The_vertical_wipe_covers_a_landscape_frame_only_at_the_end_of_its_time()
+        {
+            // At 240x120 and 10 frames a second, frame 20 + k shows the wipe k tenths of its way.
+            List<Bitmap> frames = new List<Bitmap>();
+            Show(TransitionEffects.SlideWipeVertical).Record(240, 120, 10, frame => frames.Add((Bitmap)frame.Clone()));
+
+            int whole = Count(frames[35], Color.Lime);
+            Assert.InRange(Count(frames[26], Color.Lime), whole / 2, whole * 3 / 4);
+        }
+
+        [Fact]
         public void A_title_shows_only_within_its_seconds()
         {
             ucTransitions show = Show(TransitionEffects.Fade);
