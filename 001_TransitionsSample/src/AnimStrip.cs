@@ -266,7 +266,7 @@ namespace TransitionsSample {
         private void AnimStrip_Paint(object sender, PaintEventArgs e)
         {
             SolidBrush sbbrush1 = new SolidBrush(Color.LightSteelBlue);
-            e.Graphics.FillRectangle(sbbrush1, 0, 0, e.Graphics.VisibleClipBounds.Width, e.Graphics.VisibleClipBounds.Height);
+            e.Graphics.FillRectangle(sbbrush1, e.Graphics.VisibleClipBounds);
             sbbrush1.Dispose();
             
             // With no animations only the localized placeholder is drawn, and no image is built.

@@ -183,7 +183,7 @@ namespace TransitionsSample
             // Clears the whole visible area first, so the hint or the bitmap never draws over old
             // content.
             SolidBrush brushWhite = new SolidBrush(Color.White);
-            e.Graphics.FillRectangle(brushWhite, 0, 0, e.Graphics.VisibleClipBounds.Width, e.Graphics.VisibleClipBounds.Height);
+            e.Graphics.FillRectangle(brushWhite, e.Graphics.VisibleClipBounds);
             brushWhite.Dispose();
 
             // With no titles, only the localized hint is drawn and no bitmap is built.

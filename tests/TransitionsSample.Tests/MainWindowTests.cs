@@ -211,6 +211,31 @@ namespace TransitionsSample.Tests
         }
 
         [Fact]
+        public void A_repaint_of_a_strips_right_part_fills_that_part_with_the_strips_colour()
+        {
+            // As when a dialog that covered the strips from x = 99 to their right end closes.
+            using (FormMain window = Window(3))
+            {
+                Control titles = Find<TextTitlesStrip>(window, "textTitlesStrip1");
+                Control animations = Find<AnimStrip>(window, "animStrip1");
+                foreach (Tuple<Control, Color> strip in new[] { Tuple.Create(titles, Color.White), Tuple.Create(animations, Color.LightSteelBlue) })
+                {
+                    Press(strip.Item1, MouseButtons.Right, 110);
+                    Bitmap shown = new Bitmap(strip.Item1.Width, strip.Item1.Height);
+                    Rectangle clip = new Rectangle(99, 0, shown.Width - 99, shown.Height);
+                    using (Graphics g = Graphics.FromImage(shown))
+                    {
+                        g.Clear(Color.Magenta);
+                        g.SetClip(clip);
+                        typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip.Item1, new object[] { new PaintEventArgs(g, clip) });
+                    }
+                    Assert.Equal(strip.Item2.ToArgb(), shown.GetPixel(shown.Width - 1, shown.Height / 2).ToArgb());
+                    Assert.Equal(Color.SteelBlue.ToArgb(), shown.GetPixel(150, 2).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
         public void A_picked_WAV_file_shows_its_waveform_in_the_music_strip()
         {
             using (FormMain window = Window())
