@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
+using static TransitionsSample.Tests.TestFiles;
 
 namespace TransitionsSample.Tests
 {
@@ -41,13 +42,6 @@ namespace TransitionsSample.Tests
             Application.DoEvents();
         }
 
-        private static List<Bitmap> Record(FormMain window, int framesPerSecond = 10)
-        {
-            List<Bitmap> frames = new List<Bitmap>();
-            window.ucTransitions1.Record(160, 120, framesPerSecond, frame => frames.Add((Bitmap)frame.Clone()));
-            return frames;
-        }
-
         /// <summary>
         /// The x of every bar pixel along a strip's top rows, as the strip paints itself.
         /// </summary>
@@ -56,22 +50,6 @@ namespace TransitionsSample.Tests
             Bitmap shown = new Bitmap(strip.Width, strip.Height);
             strip.DrawToBitmap(shown, new Rectangle(0, 0, shown.Width, shown.Height));
             return Enumerable.Range(0, shown.Width).Where(x => shown.GetPixel(x, 2).ToArgb() == Color.SteelBlue.ToArgb()).ToList();
-        }
-
-        private static int Count(Bitmap frame, Color color)
-        {
-            int count = 0;
-            for (int y = 0; y < frame.Height; y += 2)
-            {
-                for (int x = 0; x < frame.Width; x += 2)
-                {
-                    if (TestFiles.Near(frame.GetPixel(x, y), color))
-                    {
-                        count++;
-                    }
-                }
-            }
-            return count;
         }
 
         [Fact]
@@ -124,12 +102,12 @@ namespace TransitionsSample.Tests
                 Press(strip, MouseButtons.Right, 20);
                 strip.Refresh();
 
-                List<Bitmap> frames = Record(window);
+                List<Bitmap> frames = Record(window.ucTransitions1);
                 Assert.Equal(0, Count(frames[5], Color.Black));
                 Assert.True(Count(frames[15], Color.Black) > 10);
 
                 Press(strip, MouseButtons.Right, 20);
-                frames = Record(window);
+                frames = Record(window.ucTransitions1);
                 Assert.Equal(0, Count(frames[15], Color.Black));
             }
         }
@@ -148,7 +126,7 @@ namespace TransitionsSample.Tests
                 // the red and blue photos, still and at 24 frames a second, only gifts are
                 // green. They rise into sight while the clock reads seconds 1 to 3.
                 window.ucTransitions1.Images[1].Path = TestFiles.Photo(Color.Red);
-                List<Bitmap> frames = Record(window, 24);
+                List<Bitmap> frames = Record(window.ucTransitions1, 24);
                 Color gift = Color.Green;
                 Assert.True(frames.Skip(24).Take(24).Concat(frames.Skip(72).Take(24)).Any(f => Count(f, gift) > 0));
                 Assert.Equal(0, Count(frames[10], gift));

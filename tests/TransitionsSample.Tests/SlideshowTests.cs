@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using Xunit;
+using static TransitionsSample.Tests.TestFiles;
 
 namespace TransitionsSample.Tests
 {
@@ -27,37 +28,6 @@ namespace TransitionsSample.Tests
                 show.Images.Add(entry);
             }
             return show;
-        }
-
-        private static List<Bitmap> Record(ucTransitions show)
-        {
-            List<Bitmap> frames = new List<Bitmap>();
-            show.Record(160, 120, 10, frame => frames.Add((Bitmap)frame.Clone()));
-            return frames;
-        }
-
-        private static int Count(Bitmap frame, Color color)
-        {
-            return Count(frame, color, new Rectangle(0, 0, frame.Width, frame.Height));
-        }
-
-        /// <summary>
-        /// Pixels near the colour, on a grid of every other pixel.
-        /// </summary>
-        private static int Count(Bitmap frame, Color color, Rectangle area)
-        {
-            int count = 0;
-            for (int y = area.Top; y < area.Bottom; y += 2)
-            {
-                for (int x = area.Left; x < area.Right; x += 2)
-                {
-                    if (TestFiles.Near(frame.GetPixel(x, y), color))
-                    {
-                        count++;
-                    }
-                }
-            }
-            return count;
         }
 
         [Theory]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
@@ -10,7 +11,7 @@ using Xunit;
 namespace TransitionsSample.Tests
 {
     /// <summary>
-    /// Photos, sound and a message pump for the tests.
+    /// Photos, sound, a message pump and recorded frames for the tests.
     /// </summary>
     internal static class TestFiles
     {
@@ -78,6 +79,40 @@ namespace TransitionsSample.Tests
                 Application.DoEvents();
                 System.Threading.Thread.Sleep(10);
             }
+        }
+
+        /// <summary>
+        /// The show recorded at 160x120, each frame kept.
+        /// </summary>
+        public static List<Bitmap> Record(ucTransitions show, int framesPerSecond = 10)
+        {
+            List<Bitmap> frames = new List<Bitmap>();
+            show.Record(160, 120, framesPerSecond, frame => frames.Add((Bitmap)frame.Clone()));
+            return frames;
+        }
+
+        public static int Count(Bitmap frame, Color color)
+        {
+            return Count(frame, color, new Rectangle(0, 0, frame.Width, frame.Height));
+        }
+
+        /// <summary>
+        /// Pixels near the colour, on a grid of every other pixel.
+        /// </summary>
+        public static int Count(Bitmap frame, Color color, Rectangle area)
+        {
+            int count = 0;
+            for (int y = area.Top; y < area.Bottom; y += 2)
+            {
+                for (int x = area.Left; x < area.Right; x += 2)
+                {
+                    if (Near(frame.GetPixel(x, y), color))
+                    {
+                        count++;
+                    }
+                }
+            }
+            return count;
         }
 
         public static bool Near(Color a, Color b)
