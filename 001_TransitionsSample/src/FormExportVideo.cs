@@ -361,10 +361,9 @@ namespace TransitionsSample
         {
             string language = Properties.Settings.Default.sLanguage;
 
-            // The path is built from the process's current directory, not the executable's folder.
-            // If the working directory changes, lang.ini is looked for elsewhere and ReadAllLines
-            // throws.
-            string current_path = Directory.GetCurrentDirectory();
+            // The path is built from the executable's folder, so the process's working directory
+            // does not affect where lang.ini is looked for.
+            string current_path = Application.StartupPath;
             current_path += "\\lang.ini";
 
             #region Comments
