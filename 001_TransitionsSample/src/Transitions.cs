@@ -421,15 +421,15 @@ namespace TransitionsSample
 				}
 				else
 				{
-          // If reading the size throws, it waits one second and tries again with no limit, so the
-          // constructor blocks until it succeeds.
+          // Reading the background size is retried once a second while the bitmap is in use
+          // elsewhere; any other error propagates out of the constructor.
           while (true)
           {
             try
             {
               _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
             }
-            catch
+            catch (InvalidOperationException)
             {
               Thread.Sleep(1000);
               continue;
@@ -590,10 +590,12 @@ namespace TransitionsSample
 						_timer = null;
 					}
 				}
-                // Calibrates once: the first finished fade while the setting is -1 stores
+                // Calibrates once: the first finished recording fade while the setting is -1 stores
                 // transitionTime / clock ticks / 2 with integer division and saves it. Example:
-                // 2000 / 500 / 2 = 2. A tick count above transitionTime / 2 gives 0.
-                if (TransitionsSample.Properties.Settings.Default.fSpeedFactor == -1)
+                // 2000 / 500 / 2 = 2. A tick count of 0, or above transitionTime / 2, stores nothing.
+                if (TransitionsSample.Properties.Settings.Default.fSpeedFactor == -1 && _recordingmode
+                    && istartcurrentms - istarttimecurrentms > 0
+                    && _transitionTime / (istartcurrentms - istarttimecurrentms) / 2 > 0)
                 {
                     TransitionsSample.Properties.Settings.Default.fSpeedFactor = _transitionTime / (istartcurrentms - istarttimecurrentms) / 2;
                     TransitionsSample.Properties.Settings.Default.Save();
@@ -677,11 +679,12 @@ namespace TransitionsSample
             for (int ilist = 0; ilist < List_Text_Titles_This.Count; ilist++)
             {
                 TextTitleUnit3 tu = List_Text_Titles_This.ElementAt(ilist);
-                // Whole seconds, with both window ends exclusive. Start 3 and duration 2 show only
-                // during second 4 (clock 4000-4999), so a duration of 1 or less never shows.
+                // Whole seconds, start inclusive and end exclusive. Start 3 and duration 2 show
+                // during seconds 3 and 4 (clock 3000-4999), so a duration of 0 or less never
+                // shows.
                 int iprocent2 = (istartcurrentms / 1000);
 
-                if (iprocent2 > tu.i_start_in_seconds && iprocent2 < tu.i_start_in_seconds + tu.i_duration_in_seconds)
+                if (iprocent2 >= tu.i_start_in_seconds && iprocent2 < tu.i_start_in_seconds + tu.i_duration_in_seconds)
                 {
                     SolidBrush mysolidbrush = new SolidBrush(tu.colorText);
                     Font oFont = new Font(tu.fontName, tu.ifontSize);
@@ -795,7 +798,7 @@ namespace TransitionsSample
 
                 int iprocent2 = (istartcurrentms / 1000);
 
-                if (iprocent2 > tu.i_start_in_seconds && iprocent2 < tu.i_start_in_seconds + tu.i_duration_in_seconds)
+                if (iprocent2 >= tu.i_start_in_seconds && iprocent2 < tu.i_start_in_seconds + tu.i_duration_in_seconds)
                 {
                     for (int ianimation = 0; ianimation < tu.List_Animation_Images.Count; ianimation++)
                     {
@@ -828,6 +831,7 @@ namespace TransitionsSample
                         // fy is measured up from the bottom edge and grows by f_y_step each frame,
                         // so a positive step makes the image rise.
                         g.DrawImage(src2, aPNU.ix, ih - aPNU.fy);
+                        src2.Dispose();
 
                         aPNU.fy = aPNU.fy + aPNU.f_y_step;
                         aPNU.iy++;
