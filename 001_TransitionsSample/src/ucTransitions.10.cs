@@ -119,7 +119,7 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
 
-                            if (istartcurrentms / 1000 > ttu.i_start_in_seconds &&
+                            if (istartcurrentms / 1000 >= ttu.i_start_in_seconds &&
                                 istartcurrentms / 1000 < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush1 = new SolidBrush(ttu.colorText);
@@ -237,7 +237,7 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
 
-                            if (istartcurrentms / 1000 > ttu.i_start_in_seconds &&
+                            if (istartcurrentms / 1000 >= ttu.i_start_in_seconds &&
                                 istartcurrentms / 1000 < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush1 = new SolidBrush(ttu.colorText);
@@ -307,6 +307,7 @@ namespace TransitionsSample
                                 case 3: simage_path = string.Format("{0}/animation-balloon.png", spath_framework); break;
                             }
                             Image tmp_img = Image.FromFile(simage_path);
+                            tmp_img.Dispose();
 
                         }
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
@@ -318,7 +319,7 @@ namespace TransitionsSample
                                 break;
                             }
 
-                            if (istartcurrentms / 1000 > ttu.i_start_in_seconds &&
+                            if (istartcurrentms / 1000 >= ttu.i_start_in_seconds &&
                                 istartcurrentms / 1000 < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 for (int i1 = 0; i1 < ttu.List_Animation_Images.Count; i1++)
@@ -348,6 +349,7 @@ namespace TransitionsSample
                                     // fy grows by f_y_step each frame, so the image rises from the
                                     // bottom edge.
                                     g.DrawImage(img, pu.ix, (rech) - pu.fy);
+                                    img.Dispose();
                                     pu.fy += pu.f_y_step;
                                     pu.iy++;
                                 }
@@ -525,15 +527,15 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // This retries once a second, with no limit, until the size of bg can be read.
-                    // A bitmap that never becomes readable blocks the constructor.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
                         {
                             _clientRectangle = new System.Drawing.Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -749,10 +751,10 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
 
-                            // The check uses whole seconds with strict bounds. A caption with
-                            // start 2 and duration 3 shows while istartcurrentms is 3000 to 4999,
-                            // not from 2000.
-                            if (istartcurrentms / 1000 > ttu.i_start_in_seconds &&
+                            // The check uses whole seconds, from the start second up to the end
+                            // second. A caption with start 2 and duration 3 shows while
+                            // istartcurrentms is 2000 to 4999.
+                            if (istartcurrentms / 1000 >= ttu.i_start_in_seconds &&
                                 istartcurrentms / 1000 < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush1 = new SolidBrush(ttu.colorText);
@@ -887,7 +889,7 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
 
-                            if (istartcurrentms / 1000 > ttu.i_start_in_seconds &&
+                            if (istartcurrentms / 1000 >= ttu.i_start_in_seconds &&
                                 istartcurrentms / 1000 < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush1 = new SolidBrush(ttu.colorText);
@@ -957,6 +959,7 @@ namespace TransitionsSample
                                 case 3: simage_path = string.Format("{0}/animation-balloon.png", spath_framework); break;
                             }
                             Image tmp_img = Image.FromFile(simage_path);
+                            tmp_img.Dispose();
 
                         }
                         // The loop stops at the first unit not loaded for playing, so later units
@@ -970,7 +973,7 @@ namespace TransitionsSample
                                 break;
                             }
 
-                            if (istartcurrentms / 1000 > ttu.i_start_in_seconds &&
+                            if (istartcurrentms / 1000 >= ttu.i_start_in_seconds &&
                                 istartcurrentms / 1000 < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 for (int i1 = 0; i1 < ttu.List_Animation_Images.Count; i1++)
@@ -1002,6 +1005,7 @@ namespace TransitionsSample
                                     // by f_y_step every frame, so decorations rise at a speed set
                                     // per frame, not per millisecond.
                                     g.DrawImage(img, pu.ix, (rech) - pu.fy);
+                                    img.Dispose();
                                     pu.fy += pu.f_y_step;
                                     pu.iy++;
                                 }
