@@ -91,15 +91,15 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // Retries the size read once a second for as long as it throws. There is no
-                    // limit, so the constructor returns only after a read succeeds.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                         {
                         try
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -380,11 +380,12 @@ namespace TransitionsSample
                                 TextTitleUnit3 unit = List_Text_Titles_This.ElementAt(p);
                                 int iTimeSec = istartcurrentms / 1000;
 
-                                // Both bounds are strict and seconds are truncated. With start 5
-                                // and duration 3 the caption shows only in seconds 6 and 7, that
-                                // is 6000 to 7999 ms. Because of the break below, only the first
-                                // matching title is drawn each frame.
-                                if ((iTimeSec > unit.i_start_in_seconds) && (iTimeSec < unit.i_start_in_seconds + unit.i_duration_in_seconds))
+                                // Seconds are truncated; the start second counts and the end
+                                // second does not. With start 5 and duration 3 the caption shows
+                                // in seconds 5, 6 and 7, that is 5000 to 7999 ms. Because of the
+                                // break below, only the first matching title is drawn each
+                                // frame.
+                                if ((iTimeSec >= unit.i_start_in_seconds) && (iTimeSec < unit.i_start_in_seconds + unit.i_duration_in_seconds))
                                 {
                                     SolidBrush trialBrushw = new SolidBrush(unit.colorText);
                                     Font trialFontw = new Font(unit.fontName, unit.ifontSize);
@@ -514,9 +515,15 @@ namespace TransitionsSample
                                 }
 
                                 // A type outside 0 to 3 leaves the path empty, and a missing file
-                                // also makes FromFile throw. Either case ends the whole Draw in
-                                // the outer catch before iFrame++.
-                                Image.FromFile(sruninc).Dispose();
+                                // also makes FromFile throw. Either case is caught here so the
+                                // rest of the Draw still runs.
+                                try
+                                {
+                                    Image.FromFile(sruninc).Dispose();
+                                }
+                                catch
+                                {
+                                }
                             }
 
 
@@ -530,7 +537,7 @@ namespace TransitionsSample
                                     break;
 
                                 int iTimeSec = istartcurrentms / 1000;
-                                if ((iTimeSec > unit.i_start_in_seconds) && (iTimeSec < unit.i_start_in_seconds + unit.i_duration_in_seconds))
+                                if ((iTimeSec >= unit.i_start_in_seconds) && (iTimeSec < unit.i_start_in_seconds + unit.i_duration_in_seconds))
                                 {
                                     for (int z = 0; z < unit.List_Animation_Images.Count; z++)
                                     {
@@ -564,6 +571,7 @@ namespace TransitionsSample
                                         // each drawn frame, so the image rises at a rate tied to
                                         // frames, not to time.
                                         g.DrawImage(NewImage, unitA.ix, (iheightrectangle - unitA.fy));
+                                        NewImage.Dispose();
                                         unitA.fy = unitA.fy + unitA.f_y_step;
                                         unitA.iy++;
                                     }
@@ -591,7 +599,8 @@ namespace TransitionsSample
                     {
                         // After the transition the front is drawn unscaled at the origin; before
                         // it, the back is.
-                        g.DrawImage(_front, 0, 0);
+                        if (_front != null)
+                            g.DrawImage(_front, 0, 0);
                     }
                     else
                     {
@@ -734,7 +743,7 @@ namespace TransitionsSample
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
