@@ -53,12 +53,12 @@ namespace TransitionsSample {
 
                             TextTitleUnit3 unit3 = List_Text_Titles_This.ElementAt(i);
 
-                            // Whole seconds, truncated, tested strictly at both ends. A caption
-                            // with start 2 and duration 3 shows at seconds 3 and 4 only, that is
-                            // from 3000 to 4999 ms.
+                            // Whole seconds, truncated, from the start second up to the end
+                            // second. A caption with start 2 and duration 3 shows at seconds 2,
+                            // 3 and 4, that is from 2000 to 4999 ms.
                             int iss = istartcurrentms / 1000;
 
-                            if (iss > unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
+                            if (iss >= unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
 
                                 SolidBrush brusht = new SolidBrush(unit3.colorText);
 
@@ -219,7 +219,7 @@ namespace TransitionsSample {
 
                             int iss = istartcurrentms / 1000;
 
-                            if (iss > unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
+                            if (iss >= unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
 
                                 SolidBrush brusht = new SolidBrush(unit3.colorText);
 
@@ -314,6 +314,7 @@ namespace TransitionsSample {
                             }
 
                             Image imageAnimation = Image.FromFile(im_name);
+                            imageAnimation.Dispose();
 
                         } // Animation Sequences
 
@@ -333,7 +334,7 @@ namespace TransitionsSample {
 
                             // Same time window rule as captions. Only the first active unit is
                             // drawn each frame.
-                            if (iss > animation_unit3.i_start_in_seconds && iss < animation_unit3.i_start_in_seconds + animation_unit3.i_duration_in_seconds) {
+                            if (iss >= animation_unit3.i_start_in_seconds && iss < animation_unit3.i_start_in_seconds + animation_unit3.i_duration_in_seconds) {
 
                                 for (int j = 0; j < animation_unit3.List_Animation_Images.Count; j++) {
 
@@ -363,6 +364,7 @@ namespace TransitionsSample {
                                     // gives 500. fy grows by f_y_step each frame, so the sticker
                                     // rises at a speed set by the frame rate, not by the clock.
                                     g.DrawImage(image2, animationPNG.ix, height - animationPNG.fy);
+                                    image2.Dispose();
                                     animationPNG.fy += animationPNG.f_y_step;
                                     animationPNG.iy++;
                                 }
@@ -528,14 +530,14 @@ namespace TransitionsSample {
                     this._back = new Bitmap(this._clientRectangle.Width, this._clientRectangle.Height, PixelFormat.Format32bppArgb);
                 }
                 else {
-                    // Loops until the background's size can be read, pausing 1 s between tries.
-                    // The constructor blocks while this happens.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true) {
                         try {
                             this._clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                             break;
                         }
-                        catch {
+                        catch (InvalidOperationException) {
                             Thread.Sleep(1000);
                         }
                     }
@@ -753,7 +755,7 @@ namespace TransitionsSample {
 
                             int iss = this.istartcurrentms / 1000;
 
-                            if (iss > unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
+                            if (iss >= unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
 
                                 SolidBrush brusht = new SolidBrush(unit3.colorText);
 
@@ -893,7 +895,7 @@ namespace TransitionsSample {
 
                             int iss = this.istartcurrentms / 1000;
 
-                            if (iss > unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
+                            if (iss >= unit3.i_start_in_seconds && iss < unit3.i_start_in_seconds + unit3.i_duration_in_seconds) {
 
                                 SolidBrush brusht = new SolidBrush(unit3.colorText);
 
@@ -988,6 +990,7 @@ namespace TransitionsSample {
                             }
 
                             Image imageAnimation = Image.FromFile(im_name);
+                            imageAnimation.Dispose();
 
                         } // Animation Sequences
 
@@ -1001,7 +1004,7 @@ namespace TransitionsSample {
 
                             int iss = this.istartcurrentms / 1000;
 
-                            if (iss > animation_unit3.i_start_in_seconds && iss < animation_unit3.i_start_in_seconds + animation_unit3.i_duration_in_seconds) {
+                            if (iss >= animation_unit3.i_start_in_seconds && iss < animation_unit3.i_start_in_seconds + animation_unit3.i_duration_in_seconds) {
 
                                 for (int j = 0; j < animation_unit3.List_Animation_Images.Count; j++) {
 
@@ -1024,6 +1027,7 @@ namespace TransitionsSample {
 
                                     Image image2 = ucTransitions.RotateImage2(animationPNG.imageAnimation, animationPNG.iangle);
                                     g.DrawImage(image2, animationPNG.ix, height - animationPNG.fy);
+                                    image2.Dispose();
                                     animationPNG.fy += animationPNG.f_y_step;
                                     animationPNG.iy++;
                                 }
@@ -1038,7 +1042,9 @@ namespace TransitionsSample {
 
                     }
                     else if (this._finished) {
-                        g.DrawImage(this._front, 0, 0);
+                        if (this._front != null) {
+                            g.DrawImage(this._front, 0, 0);
+                        }
                     }
                     else {
                         g.DrawImage(this._back, 0, 0);
