@@ -42,16 +42,15 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // Reading the background size is retried once a second for as long as it
-                    // throws. The loop has no other exit, so construction blocks until it
-                    // succeeds.
+                    // Reading the background size is retried once a second while the bitmap is
+                    // in use elsewhere; any other error propagates out of the constructor.
                     for (; ; )
                     {
                         try
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -334,10 +333,11 @@ namespace TransitionsSample
 
                             int i_interval = istartcurrentms / 1000;
 
-                            // Whole seconds, both bounds exclusive: start 2 and duration 3 shows
-                            // the caption only while the clock is 3000 to 4999 ms. Only the first
-                            // matching caption is drawn, because of the break below.
-                            if (i_interval > ut.i_start_in_seconds && i_interval < ut.i_start_in_seconds + ut.i_duration_in_seconds)
+                            // Whole seconds, start inclusive and end exclusive: start 2 and
+                            // duration 3 shows the caption while the clock is 2000 to 4999 ms.
+                            // Only the first matching caption is drawn, because of the break
+                            // below.
+                            if (i_interval >= ut.i_start_in_seconds && i_interval < ut.i_start_in_seconds + ut.i_duration_in_seconds)
                             {
 
                                 SolidBrush blueBrush = new SolidBrush(ut.colorText);
@@ -517,7 +517,7 @@ namespace TransitionsSample
 
                             int i_interval = istartcurrentms / 1000;
 
-                            if (i_interval > ut.i_start_in_seconds && i_interval < ut.i_start_in_seconds + ut.i_duration_in_seconds)
+                            if (i_interval >= ut.i_start_in_seconds && i_interval < ut.i_start_in_seconds + ut.i_duration_in_seconds)
                             {
 
                                 SolidBrush blueBrush = new SolidBrush(ut.colorText);
@@ -642,7 +642,7 @@ namespace TransitionsSample
 
                             // Same whole-second window as captions, and only the first active unit
                             // is drawn, because of the break below.
-                            if (i_interval > ut.i_start_in_seconds && i_interval < ut.i_start_in_seconds + ut.i_duration_in_seconds)
+                            if (i_interval >= ut.i_start_in_seconds && i_interval < ut.i_start_in_seconds + ut.i_duration_in_seconds)
                             {
                                 for (int k = 0; k < ut.List_Animation_Images.Count; k++)
                                 {
@@ -673,6 +673,7 @@ namespace TransitionsSample
                                     // Y is measured up from the bottom of the scene, so a positive
                                     // f_y_step makes the sticker rise each frame.
                                     g.DrawImage(imgx, ant.ix, iheight_scene - ant.fy);
+                                    imgx.Dispose();
                                     ant.fy += ant.f_y_step;
                                     ant.iy++;
 
@@ -694,7 +695,10 @@ namespace TransitionsSample
                     {
                         // After finishing, the new photo is drawn at its own size from the corner,
                         // without scaling.
-                        g.DrawImage(_front, 0, 0);
+                        if (_front != null)
+                        {
+                            g.DrawImage(_front, 0, 0);
+                        }
                     }
                     else
                     {
@@ -837,7 +841,7 @@ namespace TransitionsSample
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
