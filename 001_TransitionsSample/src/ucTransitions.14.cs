@@ -47,7 +47,7 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 t = List_Text_Titles_This.ElementAt(k);
                             int icurtimesec = istartcurrentms / 1000;
-                            if ((icurtimesec > t.i_start_in_seconds) && (icurtimesec < (t.i_start_in_seconds + t.i_duration_in_seconds)))
+                            if ((icurtimesec >= t.i_start_in_seconds) && (icurtimesec < (t.i_start_in_seconds + t.i_duration_in_seconds)))
                             {
                                 SolidBrush BlackBrush = new SolidBrush(t.colorText);
 
@@ -182,7 +182,7 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 t = List_Text_Titles_This.ElementAt(k);
                             int icurtimesec = istartcurrentms / 1000;
-                            if ((icurtimesec > t.i_start_in_seconds) && (icurtimesec < (t.i_start_in_seconds + t.i_duration_in_seconds)))
+                            if ((icurtimesec >= t.i_start_in_seconds) && (icurtimesec < (t.i_start_in_seconds + t.i_duration_in_seconds)))
                             {
 
                                 SolidBrush BlackBrush = new SolidBrush(t.colorText);
@@ -246,6 +246,7 @@ namespace TransitionsSample
                             }
 
                             Image imageAnimation = Image.FromFile(s_selectedpicture);
+                            imageAnimation.Dispose();
                         }
 
 
@@ -258,7 +259,7 @@ namespace TransitionsSample
 
 
                             int icurtimesec = istartcurrentms / 1000;
-                            if ((icurtimesec > a.i_start_in_seconds) && (icurtimesec < (a.i_start_in_seconds + a.i_duration_in_seconds)))
+                            if ((icurtimesec >= a.i_start_in_seconds) && (icurtimesec < (a.i_start_in_seconds + a.i_duration_in_seconds)))
                             {
                                 for (int j = 0; j < a.List_Animation_Images.Count; j++)
                                 {
@@ -285,6 +286,7 @@ namespace TransitionsSample
 
                                     Image i_n = ucTransitions.RotateImage2(pngimage.imageAnimation, pngimage.iangle);
                                     g.DrawImage(i_n, pngimage.ix, i_height - pngimage.fy);
+                                    i_n.Dispose();
                                     pngimage.fy = pngimage.fy + pngimage.f_y_step;
                                     pngimage.iy++;
                                 }
@@ -438,9 +440,8 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // The only way out of this loop is a successful read of bg's size. It retries
-                    // once a second, so the constructor waits for as long as the read keeps
-                    // throwing.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
@@ -449,7 +450,7 @@ namespace TransitionsSample
                              bg.Width, bg.Height);
                             break;
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             // MAYBE NEW thumbnail was built
                             System.Threading.Thread.Sleep(1000);
@@ -768,10 +769,10 @@ namespace TransitionsSample
                         for (int k = 0; k < List_Text_Titles_This.Count; k++)
                         {
                             TextTitleUnit3 t = List_Text_Titles_This.ElementAt(k);
-                            // Whole seconds with strict bounds: a title starting at 2 lasting 3
-                            // shows only during seconds 3 and 4.
+                            // Whole seconds, start inclusive: a title starting at 2 lasting 3
+                            // shows during seconds 2, 3 and 4.
                             int icurtimesec = istartcurrentms / 1000;
-                            if ((icurtimesec > t.i_start_in_seconds) && (icurtimesec < (t.i_start_in_seconds + t.i_duration_in_seconds)))
+                            if ((icurtimesec >= t.i_start_in_seconds) && (icurtimesec < (t.i_start_in_seconds + t.i_duration_in_seconds)))
                             {
                                 SolidBrush BlackBrush = new SolidBrush(t.colorText);
 
@@ -839,6 +840,7 @@ namespace TransitionsSample
                             }
 
                             Image imageAnimation = Image.FromFile(s_selectedpicture);
+                            imageAnimation.Dispose();
                         }
 
 
@@ -853,7 +855,7 @@ namespace TransitionsSample
 
 
                             int icurtimesec = istartcurrentms / 1000;
-                            if ((icurtimesec > a.i_start_in_seconds) && (icurtimesec < (a.i_start_in_seconds + a.i_duration_in_seconds)))
+                            if ((icurtimesec >= a.i_start_in_seconds) && (icurtimesec < (a.i_start_in_seconds + a.i_duration_in_seconds)))
                             {
                                 // Only the first unit active at the current second is drawn,
                                 // because of the break after this loop.
@@ -888,6 +890,7 @@ namespace TransitionsSample
                                     // Drawn at fy above the bottom edge, and fy grows by f_y_step
                                     // every frame, so the pictures rise.
                                     g.DrawImage(i_n, pngimage.ix, i_height - pngimage.fy);
+                                    i_n.Dispose();
                                     pngimage.fy = pngimage.fy + pngimage.f_y_step;
                                     pngimage.iy++;
                                 }
@@ -907,7 +910,7 @@ namespace TransitionsSample
                         {
                             g.DrawImage(_front, 0, 0);
                         }
-                        else
+                        else if (_back != null)
                         {
                             g.DrawImage(_back, 0, 0);
                         }
