@@ -41,16 +41,15 @@ namespace TransitionsSample
                     _clientRectangle = new Rectangle(0, 0, fg.Width, fg.Height);
                 else
                 {
-                    // Reading the size can throw while the bitmap is in use on another thread.
-                    // This loop retries once a second and never gives up, so the constructor
-                    // blocks until the read succeeds.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -352,12 +351,12 @@ namespace TransitionsSample
                             TextTitleUnit3 t = List_Text_Titles_This.ElementAt(i);
 
                             int icurrent;
-                            // Whole seconds, truncated. Both comparisons are strict, so a caption
-                            // starting at 5 s and lasting 3 s shows only while icurrent is 6 or 7,
-                            // that is from 6000 to 7999 ms.
+                            // Whole seconds, truncated. The start second counts and the end does
+                            // not, so a caption starting at 5 s and lasting 3 s shows while
+                            // icurrent is 5, 6 or 7, that is from 5000 to 7999 ms.
                             icurrent = istartcurrentms / 1000;
 
-                            if (icurrent > (t.i_start_in_seconds) && icurrent < (t.i_start_in_seconds) + (t.i_duration_in_seconds))
+                            if (icurrent >= (t.i_start_in_seconds) && icurrent < (t.i_start_in_seconds) + (t.i_duration_in_seconds))
                             {
 
                                 SolidBrush s;
@@ -469,6 +468,7 @@ namespace TransitionsSample
                                     break;
                             }
                             Image i2 = Image.FromFile(path_animation_image);
+                            i2.Dispose();
                         }
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
                         {
@@ -481,7 +481,7 @@ namespace TransitionsSample
                             }
                             int icurrent;
                             icurrent = istartcurrentms / 1000;
-                            if (icurrent > (A.i_start_in_seconds) && icurrent < (A.i_start_in_seconds) + (A.i_duration_in_seconds))
+                            if (icurrent >= (A.i_start_in_seconds) && icurrent < (A.i_start_in_seconds) + (A.i_duration_in_seconds))
                             {
                                 for (int j = 0; j < A.List_Animation_Images.Count; j++)
                                 {
@@ -513,6 +513,7 @@ namespace TransitionsSample
                                     // grows by f_y_step after each draw, so the image rises. These
                                     // fields are changed in place on shared units.
                                     g.DrawImage(img, p.ix, (((float)iheigth) - p.fy));
+                                    img.Dispose();
                                     p.fy = (p.fy + p.f_y_step);
                                     p.iy++;
                                 }
@@ -678,7 +679,7 @@ namespace TransitionsSample
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -948,11 +949,11 @@ namespace TransitionsSample
                             TextTitleUnit3 t = List_Text_Titles_This.ElementAt(i);
 
                             int icurrent;
-                            // Whole seconds, truncated, with strict bounds: a caption at 5 s for 3
-                            // s shows from 6000 to 7999 ms.
+                            // Whole seconds, truncated, start inclusive: a caption at 5 s for 3 s
+                            // shows from 5000 to 7999 ms.
                             icurrent = istartcurrentms / 1000;
 
-                            if (icurrent > (t.i_start_in_seconds) && icurrent < (t.i_start_in_seconds) + (t.i_duration_in_seconds))
+                            if (icurrent >= (t.i_start_in_seconds) && icurrent < (t.i_start_in_seconds) + (t.i_duration_in_seconds))
                             {
 
                                 SolidBrush s;
@@ -1060,6 +1061,7 @@ namespace TransitionsSample
                                     break;
                             }
                             Image i2 = Image.FromFile(path_animation_image);
+                            i2.Dispose();
                         }
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
                         {
@@ -1073,7 +1075,7 @@ namespace TransitionsSample
                             int icurrent;
                             icurrent = istartcurrentms / 1000;
 
-                            if (icurrent > (A.i_start_in_seconds) && icurrent < (A.i_start_in_seconds) + (A.i_duration_in_seconds))
+                            if (icurrent >= (A.i_start_in_seconds) && icurrent < (A.i_start_in_seconds) + (A.i_duration_in_seconds))
                             {
                                 for (int j = 0; j < A.List_Animation_Images.Count; j++)
                                 {
@@ -1101,6 +1103,7 @@ namespace TransitionsSample
                                     Image img;
                                     img = RotateImage2(p.imageAnimation, p.iangle);
                                     g.DrawImage(img, p.ix, (((float)iheigth) - p.fy));
+                                    img.Dispose();
                                     p.fy = (p.fy + p.f_y_step);
                                     p.iy++;
                                 }
