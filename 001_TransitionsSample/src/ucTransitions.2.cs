@@ -84,15 +84,15 @@ namespace TransitionsSample
                     _clientRectangle = new Rectangle(0, 0, fg.Width, fg.Height);
                 else
                 {
-                    // Reading the background size is retried once a second until it succeeds, so
-                    // construction blocks for as long as it keeps failing.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -311,10 +311,10 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 u = List_Text_Titles_This.ElementAt(i);
                             int iactualcurrentSecond = istartcurrentms / 1000;
-                            // Both ends are exclusive on whole seconds. Start 5 with duration 3
-                            // shows only while the clock reads 6 or 7 seconds, that is 6000 to
-                            // 7999 ms. A duration of 1 or less never shows.
-                            if ((iactualcurrentSecond > u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
+                            // Whole seconds, start inclusive and end exclusive. Start 5 with
+                            // duration 3 shows while the clock reads 5, 6 or 7 seconds, that is
+                            // 5000 to 7999 ms.
+                            if ((iactualcurrentSecond >= u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
                             {
                                 SolidBrush br = new SolidBrush(u.colorText);
                                 Font tFont = new Font(u.fontName, u.ifontSize);
@@ -404,6 +404,7 @@ namespace TransitionsSample
                                     break;
                             }
                             Image imgAn = Image.FromFile(szAn);
+                            imgAn.Dispose();
                         }
 
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
@@ -416,9 +417,9 @@ namespace TransitionsSample
                                 break;
 
                             int iactualcurrentSecond = istartcurrentms / 1000;
-                            // Same exclusive whole-second window as captions. Only the first
-                            // animation inside its window is drawn, then the loop ends.
-                            if ((iactualcurrentSecond > u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
+                            // Same whole-second window as captions. Only the first animation
+                            // inside its window is drawn, then the loop ends.
+                            if ((iactualcurrentSecond >= u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
                             {
                                 for (int j = 0; j < u.List_Animation_Images.Count; j++)
                                 {
@@ -452,6 +453,7 @@ namespace TransitionsSample
                                     // minus fy. fy grows by f_y_step on every drawn frame, so a
                                     // positive step moves the sticker up.
                                     g.DrawImage(myImg, u2.ix, iparentheight - u2.fy);
+                                    myImg.Dispose();
                                     u2.fy += u2.f_y_step;
                                     u2.iy++;
                                 }
@@ -587,7 +589,7 @@ namespace TransitionsSample
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                             continue;
@@ -777,7 +779,7 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 u = List_Text_Titles_This.ElementAt(i);
                             int iactualcurrentSecond = istartcurrentms / 1000;
-                            if ((iactualcurrentSecond > u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
+                            if ((iactualcurrentSecond >= u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
                             {
                                 SolidBrush br = new SolidBrush(u.colorText);
                                 Font tFont = new Font(u.fontName, u.ifontSize);
@@ -862,6 +864,7 @@ namespace TransitionsSample
                                     break;
                             }
                             Image imgAn = Image.FromFile(szAn);
+                            imgAn.Dispose();
                         }
 
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
@@ -872,7 +875,7 @@ namespace TransitionsSample
                                 break;
 
                             int iactualcurrentSecond = istartcurrentms / 1000;
-                            if ((iactualcurrentSecond > u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
+                            if ((iactualcurrentSecond >= u.i_start_in_seconds) && (iactualcurrentSecond < (u.i_start_in_seconds + u.i_duration_in_seconds)))
                             {
                                 for (int j = 0; j < u.List_Animation_Images.Count; j++)
                                 {
@@ -899,6 +902,7 @@ namespace TransitionsSample
                                     Image myImg = RotateImage2(u2.imageAnimation, u2.iangle);
 
                                     g.DrawImage(myImg, u2.ix, iparentheight - u2.fy);
+                                    myImg.Dispose();
                                     u2.fy += u2.f_y_step;
                                     u2.iy++;
                                 }
