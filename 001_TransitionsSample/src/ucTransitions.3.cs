@@ -56,15 +56,15 @@ namespace TransitionsSample
                     _clientRectangle = new Rectangle(0, 0, fg.Width, fg.Height);
                 else
                 {
-                    // Reading the background's size is retried once a second until it succeeds, so
-                    // the constructor blocks until then.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
@@ -292,11 +292,11 @@ namespace TransitionsSample
                         for (int i = 0; i < List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 _currenttext = List_Text_Titles_This.ElementAt(i);
-                            // Whole seconds, truncated, so 5999 ms counts as 5. Both bounds are
-                            // strict: a caption starting at 3 for 4 seconds shows during seconds
-                            // 4, 5 and 6 only.
+                            // Whole seconds, truncated, so 5999 ms counts as 5. The start second
+                            // counts and the end does not: a caption starting at 3 for 4 seconds
+                            // shows during seconds 3, 4, 5 and 6.
                             int istartcurrent = istartcurrentms / 1000;
-                            if (istartcurrent > _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
+                            if (istartcurrent >= _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush = new SolidBrush(_currenttext.colorText);
                                 Font drawFont = new Font(_currenttext.fontName, _currenttext.ifontSize);
@@ -395,6 +395,7 @@ namespace TransitionsSample
                                     break;
                             }
                             Image i1 = Image.FromFile(filename);
+                            i1.Dispose();
                         }
 
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
@@ -406,7 +407,7 @@ namespace TransitionsSample
                                 break;
 
                             int istartcurrent = istartcurrentms / 1000;
-                            if (istartcurrent > _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
+                            if (istartcurrent >= _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
                             {
                                 for (int j = 0; j < _currenttext.List_Animation_Images.Count; j++)
                                 {
@@ -441,6 +442,7 @@ namespace TransitionsSample
                                     // draw, so the image rises. With a height of 720 and fy 100 it
                                     // is drawn at y 620.
                                     g.DrawImage(i2, i12.ix, iclienth - i12.fy);
+                                    i2.Dispose();
                                     i12.fy = i12.fy + i12.f_y_step;
                                     i12.iy++;
                                 }
@@ -645,15 +647,15 @@ namespace TransitionsSample
                     _clientRectangle = new Rectangle(0, 0, fg.Width, fg.Height);
                 else
                 {
-                    // Retries reading the background's size every second; the constructor blocks
-                    // until it succeeds.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
@@ -839,6 +841,9 @@ namespace TransitionsSample
                                 g.DrawImage(arka, destRect, drawRect.X, drawRect.Y, drawRect.Width, drawRect.Height, GraphicsUnit.Pixel, attr22);
                             }
                             catch { Thread.Sleep(0); }
+
+                            attr22.Dispose();
+                            arka.Dispose();
                         }
 
                         // The watermark is stamped only into recorded frames.
@@ -871,9 +876,9 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 _currenttext = List_Text_Titles_This.ElementAt(i);
                             int istartcurrent = istartcurrentms / 1000;
-                            // Whole seconds with strict bounds, as in the slide transition; only
-                            // the first matching caption is drawn.
-                            if (istartcurrent > _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
+                            // Whole seconds, as in the slide transition; only the first matching
+                            // caption is drawn.
+                            if (istartcurrent >= _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush = new SolidBrush(_currenttext.colorText);
                                 Font drawFont = new Font(_currenttext.fontName, _currenttext.ifontSize);
@@ -967,6 +972,7 @@ namespace TransitionsSample
                                     break;
                             }
                             Image i1 = Image.FromFile(filename);
+                            i1.Dispose();
                         }
 
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
@@ -978,7 +984,7 @@ namespace TransitionsSample
                                 break;
 
                             int istartcurrent = istartcurrentms / 1000;
-                            if (istartcurrent > _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
+                            if (istartcurrent >= _currenttext.i_start_in_seconds && istartcurrent < _currenttext.i_start_in_seconds + _currenttext.i_duration_in_seconds)
                             {
                                 for (int j = 0; j < _currenttext.List_Animation_Images.Count; j++)
                                 {
@@ -1008,6 +1014,7 @@ namespace TransitionsSample
 
                                     Image i2 = RotateImage2(i12.imageAnimation, i12.iangle);
                                     g.DrawImage(i2, i12.ix, iclienth - i12.fy);
+                                    i2.Dispose();
                                     i12.fy = i12.fy + i12.f_y_step;
                                     i12.iy++;
                                 }
