@@ -53,8 +53,8 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // Reading the background size is retried once a second until it stops
-                    // throwing. While it keeps failing, the constructor never returns.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
@@ -62,7 +62,7 @@ namespace TransitionsSample
                             _clientRectangle = new Rectangle(
                                 0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
@@ -293,10 +293,10 @@ namespace TransitionsSample
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
                             int i_current_time_in_seconds = istartcurrentms / 1000;
-                            // A caption shows only for whole seconds strictly inside its window.
-                            // For example, start 2 with duration 3 is visible while
-                            // istartcurrentms is 3000 to 4999, but not at second 2 or second 5.
-                            if (i_current_time_in_seconds > ttu.i_start_in_seconds && i_current_time_in_seconds < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
+                            // A caption shows for the whole seconds of its window. For example,
+                            // start 2 with duration 3 is visible while istartcurrentms is 2000
+                            // to 4999, but not at second 5.
+                            if (i_current_time_in_seconds >= ttu.i_start_in_seconds && i_current_time_in_seconds < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush2 = new SolidBrush(ttu.colorText);
                                 Font fonts = new Font(ttu.fontName, (float)ttu.ifontSize);
@@ -395,6 +395,7 @@ namespace TransitionsSample
                             }
                             Image imageAnimation;
                             imageAnimation = Image.FromFile(sAnimateFilename);
+                            imageAnimation.Dispose();
                         }
 
                         for (int li = 0; li < List_Animation_Titles.Count; li++)
@@ -406,7 +407,7 @@ namespace TransitionsSample
                             if (!au.b_Loaded_For_Animation_to_Play) break;
 
                             int i_current_time_in_seconds = istartcurrentms / 1000;
-                            if (i_current_time_in_seconds > au.i_start_in_seconds && i_current_time_in_seconds < au.i_start_in_seconds + au.i_duration_in_seconds)
+                            if (i_current_time_in_seconds >= au.i_start_in_seconds && i_current_time_in_seconds < au.i_start_in_seconds + au.i_duration_in_seconds)
                             {
                                 for (int i = 0; i < au.List_Animation_Images.Count; i++)
                                 {
@@ -439,6 +440,7 @@ namespace TransitionsSample
                                     // fy is measured up from the bottom of the output, so adding
                                     // f_y_step each frame moves the image upward.
                                     g.DrawImage(newImage, tempau.ix, rh - tempau.fy);
+                                    newImage.Dispose();
 
                                     tempau.fy += tempau.f_y_step;
                                     tempau.iy++;
@@ -618,8 +620,8 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                 }
                 else
                 {
-                    // Same retry as the slide transition: it waits a second per failure and only
-                    // leaves once the size has been read.
+                    // Same retry as the slide transition: it waits a second per failure while the
+                    // bitmap is in use elsewhere, and any other error propagates.
                     while (true)
                     {
                         try
@@ -627,7 +629,7 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                             _clientRectangle = new Rectangle(
                                 0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
@@ -827,7 +829,7 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
                             int i_current_time_in_seconds = istartcurrentms / 1000;
-                            if (i_current_time_in_seconds > ttu.i_start_in_seconds && i_current_time_in_seconds < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
+                            if (i_current_time_in_seconds >= ttu.i_start_in_seconds && i_current_time_in_seconds < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush2 = new SolidBrush(ttu.colorText);
                                 Font fonts = new Font(ttu.fontName, (float)ttu.ifontSize);
@@ -926,7 +928,7 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
                             int i_current_time_in_seconds = istartcurrentms / 1000;
-                            if (i_current_time_in_seconds > ttu.i_start_in_seconds && i_current_time_in_seconds < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
+                            if (i_current_time_in_seconds >= ttu.i_start_in_seconds && i_current_time_in_seconds < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush drawBrush2 = new SolidBrush(ttu.colorText);
 
@@ -1020,6 +1022,7 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                             }
                             Image imageAnimation;
                             imageAnimation = Image.FromFile(sAnimateFilename);
+                            imageAnimation.Dispose();
                         }
 
                         for (int li = 0; li < List_Animation_Titles.Count; li++)
@@ -1029,7 +1032,7 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                             if (!au.b_Loaded_For_Animation_to_Play) break;
 
                             int i_current_time_in_seconds = istartcurrentms / 1000;
-                            if (i_current_time_in_seconds > au.i_start_in_seconds && i_current_time_in_seconds < au.i_start_in_seconds + au.i_duration_in_seconds)
+                            if (i_current_time_in_seconds >= au.i_start_in_seconds && i_current_time_in_seconds < au.i_start_in_seconds + au.i_duration_in_seconds)
                             {
                                 for (int i = 0; i < au.List_Animation_Images.Count; i++)
                                 {
@@ -1057,6 +1060,7 @@ int i_size, bool b_Loaded_For_Animation_to_Play, LinkedList<AnimationPNGUnit> Li
                                     Image newImage = RotateImage2(tempau.imageAnimation, tempau.iangle);
 
                                     g.DrawImage(newImage, tempau.ix, rh - tempau.fy);
+                                    newImage.Dispose();
 
                                     tempau.fy += tempau.f_y_step;
                                     tempau.iy++;
