@@ -37,9 +37,10 @@ namespace TransitionsSample {
                     { _clientRectangle = new Rectangle(0, 0, _back.Width, _back.Height); }
 
                     _transition.Dispose();
-                    // The transition image restarts as a copy of the back image. The loop below
+                    // The transition image restarts as a copy of the back image, or of the front
+                    // image when there is no back image. The loop below
                     // then copies the already-dissolved pixels over from the front image.
-                    _transition = (Bitmap)_back.Clone();
+                    _transition = (Bitmap)(_back ?? _front).Clone();
 
                     int pixelCount = _clientRectangle.Width * _clientRectangle.Height;
                     if (pixelCount > _imageSize)
@@ -189,8 +190,8 @@ namespace TransitionsSample {
                 { _clientRectangle = new Rectangle(0, 0, fg.Width, fg.Height); }
                 else
                 {
-                    // Retries once a second for as long as reading the back image size throws.
-                    // There is no limit on the number of attempts.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
@@ -198,7 +199,7 @@ namespace TransitionsSample {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
 
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
@@ -478,11 +479,11 @@ namespace TransitionsSample {
 
 
 
-                            // Whole seconds with strict bounds. A caption starting at 3 with
-                            // duration 2 shows only while the clock is in second 4 (4000 to 4999
-                            // ms).
+                            // Whole seconds, start inclusive and end exclusive. A caption starting
+                            // at 3 with duration 2 shows while the clock is in seconds 3 and 4
+                            // (3000 to 4999 ms).
                             int i_start_in_seconds_tmp = istartcurrentms / 1000;
-                            if (i_start_in_seconds_tmp > tx.i_start_in_seconds && i_start_in_seconds_tmp < (tx.i_start_in_seconds + tx.i_duration_in_seconds))
+                            if (i_start_in_seconds_tmp >= tx.i_start_in_seconds && i_start_in_seconds_tmp < (tx.i_start_in_seconds + tx.i_duration_in_seconds))
                             {
                                 // Yes text
 
@@ -611,6 +612,7 @@ namespace TransitionsSample {
                             }
 
                             Image imgsmall = Image.FromFile(STmpFileName);
+                            imgsmall.Dispose();
                         }
 
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
@@ -626,8 +628,8 @@ namespace TransitionsSample {
                             }
 
                             int i_start_in_seconds_tmp = istartcurrentms / 1000;
-                            // Same whole-second, strict-bounds timing as captions.
-                            if (i_start_in_seconds_tmp > anim.i_start_in_seconds && i_start_in_seconds_tmp < (anim.i_start_in_seconds + anim.i_duration_in_seconds))
+                            // Same whole-second timing as captions.
+                            if (i_start_in_seconds_tmp >= anim.i_start_in_seconds && i_start_in_seconds_tmp < (anim.i_start_in_seconds + anim.i_duration_in_seconds))
                             {
 
                                 // Paint all images
@@ -663,6 +665,7 @@ namespace TransitionsSample {
                                     // grows by f_y_step each frame, the image moves up by that
                                     // much.
                                     g.DrawImage(imgtmp, anpng.ix, irect_height - anpng.fy);
+                                    imgtmp.Dispose();
 
                                     // Calulate new position for next iteration
                                     anpng.fy = anpng.fy + anpng.f_y_step;
@@ -680,12 +683,6 @@ namespace TransitionsSample {
                                 break;
                             }
                         }
-                        if (_transition != null)
-                        {
-                            _transition.Dispose();
-                        }
-
-
                         // Lets the next Step advance. Steps are paced by drawn frames, not by
                         // timer ticks alone.
                         iFrame++;
@@ -801,8 +798,8 @@ namespace TransitionsSample {
                 { _clientRectangle = new Rectangle(0, 0, fg.Width, fg.Height); }
                 else
                 {
-                    // Retries once a second for as long as reading the back image size throws,
-                    // with no limit.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
@@ -810,7 +807,7 @@ namespace TransitionsSample {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
 
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
