@@ -87,9 +87,10 @@ namespace TransitionsSample
 
 							int icurrenttimeinseconds = istartcurrentms / 1000;
 
-							// Seconds are whole and both bounds are exclusive. A caption starting
-							// at 5 for 3 seconds shows only while the clock reads 6000 to 7999 ms.
-							if (icurrenttimeinseconds > to.i_start_in_seconds && icurrenttimeinseconds < to.i_start_in_seconds + to.i_duration_in_seconds)
+							// Seconds are whole; the start second counts and the end does not. A
+							// caption starting at 5 for 3 seconds shows while the clock reads 5000
+							// to 7999 ms.
+							if (icurrenttimeinseconds >= to.i_start_in_seconds && icurrenttimeinseconds < to.i_start_in_seconds + to.i_duration_in_seconds)
 							{
 								SolidBrush drawBrush2 = new SolidBrush(to.colorText);
 								Font drawFont2 = new Font(to.fontName, to.ifontSize);
@@ -210,6 +211,7 @@ namespace TransitionsSample
 							}
 
 							Image image2 = Image.FromFile(sfilepng2);
+							image2.Dispose();
 
 						}
 
@@ -227,7 +229,7 @@ namespace TransitionsSample
 
 							int icurrenttimeinseconds1 = istartcurrentms / 1000;
 
-							if (icurrenttimeinseconds1 > to_Animation_Title.i_start_in_seconds && icurrenttimeinseconds1 < to_Animation_Title.i_start_in_seconds + to_Animation_Title.i_duration_in_seconds)
+							if (icurrenttimeinseconds1 >= to_Animation_Title.i_start_in_seconds && icurrenttimeinseconds1 < to_Animation_Title.i_start_in_seconds + to_Animation_Title.i_duration_in_seconds)
 							{
 
 
@@ -263,6 +265,7 @@ namespace TransitionsSample
 									// fy grows by f_y_step each frame and is measured up from the
 									// bottom edge, so the sticker rises.
 									g.DrawImage(imageTemp1, to_Animation_Image.ix, idesty - to_Animation_Image.fy);
+									imageTemp1.Dispose();
 
 									to_Animation_Image.fy += to_Animation_Image.f_y_step;
 									to_Animation_Image.iy += 1;
@@ -275,8 +278,6 @@ namespace TransitionsSample
 
 
 
-
-						_transition.Dispose();
 
 						// This releases the next Step through the frame gate, as in the slide
 						// transitions.
@@ -363,7 +364,7 @@ namespace TransitionsSample
 							_clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
 							break;
 						}
-						catch
+						catch (InvalidOperationException)
 						{
 							Thread.Sleep(1000);
 						}
@@ -722,7 +723,7 @@ namespace TransitionsSample
 							TextTitleUnit3 to = List_Text_Titles_This.ElementAt(i);
 							int icurrenttimeinseconds = istartcurrentms / 1000;
 
-							if (icurrenttimeinseconds > to.i_start_in_seconds && icurrenttimeinseconds < to.i_start_in_seconds + to.i_duration_in_seconds)
+							if (icurrenttimeinseconds >= to.i_start_in_seconds && icurrenttimeinseconds < to.i_start_in_seconds + to.i_duration_in_seconds)
 							{
 								SolidBrush drawBrush2 = new SolidBrush(to.colorText);
 								Font drawFont2 = new Font(to.fontName, to.ifontSize);
@@ -838,6 +839,7 @@ namespace TransitionsSample
 							}
 
 							Image image2 = Image.FromFile(sfilepng2);
+							image2.Dispose();
 
 						}
 
@@ -853,7 +855,7 @@ namespace TransitionsSample
 
 							int icurrenttimeinseconds1 = istartcurrentms / 1000;
 
-							if (icurrenttimeinseconds1 > to_Animation_Title.i_start_in_seconds && icurrenttimeinseconds1 < to_Animation_Title.i_start_in_seconds + to_Animation_Title.i_duration_in_seconds)
+							if (icurrenttimeinseconds1 >= to_Animation_Title.i_start_in_seconds && icurrenttimeinseconds1 < to_Animation_Title.i_start_in_seconds + to_Animation_Title.i_duration_in_seconds)
 							{
 								for (int i2 = 0; i2 < to_Animation_Title.List_Animation_Images.Count; i2++)
 								{
@@ -882,6 +884,7 @@ namespace TransitionsSample
 									Image imageTemp1 = ucTransitions.RotateImage2(to_Animation_Image.imageAnimation, to_Animation_Image.iangle);
 
 									g.DrawImage(imageTemp1, to_Animation_Image.ix, idesty - to_Animation_Image.fy);
+									imageTemp1.Dispose();
 
 									to_Animation_Image.fy += to_Animation_Image.f_y_step;
 									to_Animation_Image.iy += 1;
@@ -971,7 +974,7 @@ namespace TransitionsSample
 							_clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
 							break;
 						}
-						catch
+						catch (InvalidOperationException)
 						{
 							Thread.Sleep(1000);
 						}
