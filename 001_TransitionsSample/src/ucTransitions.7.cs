@@ -171,12 +171,12 @@ namespace TransitionsSample
                         for (int i = 0; i < List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 item = List_Text_Titles_This.ElementAt(i);
-                            // This is whole seconds by integer division, and both bounds are
-                            // strict. A caption starting at 5 with duration 3 shows only while the
-                            // second is 6 or 7, i.e. from 6000 ms up to 7999 ms.
+                            // This is whole seconds by integer division; the start second counts
+                            // and the end does not. A caption starting at 5 with duration 3 shows
+                            // while the second is 5, 6 or 7, i.e. from 5000 ms up to 7999 ms.
                             int istartms = istartcurrentms / 1000;
 
-                            if ((istartms > item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
+                            if ((istartms >= item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
                             {
 
                                 SolidBrush solidBrush = new SolidBrush(item.colorText);
@@ -274,6 +274,7 @@ namespace TransitionsSample
 
 
                             Image imageAnimation1 = Image.FromFile(strpng);
+                            imageAnimation1.Dispose();
                             //load images to ram
 
 
@@ -283,8 +284,8 @@ namespace TransitionsSample
 
                         // The loop stops at the first entry not marked loaded, so entries after it
                         // are not drawn either. Of the loaded ones, only the first whose time
-                        // window contains the current second plays, with the same strict second
-                        // bounds as captions.
+                        // window contains the current second plays, with the same whole-second
+                        // window as captions.
                         for (int ia = 0; ia < List_Animation_Titles.Count; ia++)
                         {
                             AnimationUnit3 item = List_Animation_Titles.ElementAt(ia);
@@ -295,7 +296,7 @@ namespace TransitionsSample
 
                             int istartms = istartcurrentms / 1000;
 
-                            if ((istartms > item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
+                            if ((istartms >= item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
                             {
                                 for (int ix = 0; ix < item.List_Animation_Images.Count; ix++)
                                 {
@@ -335,6 +336,7 @@ namespace TransitionsSample
                                     // the sticker rises that many pixels per frame regardless of
                                     // the timer rate.
                                     g.DrawImage(imageAnimation, (float)itemanimation.ix, i_hspace - itemanimation.fy);
+                                    imageAnimation.Dispose();
 
                                     itemanimation.fy += itemanimation.f_y_step;
                                     itemanimation.iy++;
@@ -535,8 +537,8 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // Retries once a second until the background's size can be read. The
-                    // constructor does not return until it succeeds.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
@@ -544,7 +546,7 @@ namespace TransitionsSample
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                             break;
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                         }
@@ -865,11 +867,10 @@ namespace TransitionsSample
                         for (int i = 0; i < List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 item = List_Text_Titles_This.ElementAt(i);
-                            // Whole seconds with strict bounds: start 5, duration 3 shows only at
-                            // seconds 6 and 7.
+                            // Whole seconds: start 5, duration 3 shows at seconds 5, 6 and 7.
                             int istartms = istartcurrentms / 1000;
 
-                            if ((istartms > item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
+                            if ((istartms >= item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
                             {
 
                                 SolidBrush solidBrush = new SolidBrush(item.colorText);
@@ -963,6 +964,7 @@ namespace TransitionsSample
 
 
                             Image imageAnimation1 = Image.FromFile(strpng);
+                            imageAnimation1.Dispose();
                             //load images to ram
 
 
@@ -982,7 +984,7 @@ namespace TransitionsSample
 
                             int istartms = istartcurrentms / 1000;
 
-                            if ((istartms > item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
+                            if ((istartms >= item.i_start_in_seconds) && (istartms < (item.i_start_in_seconds + item.i_duration_in_seconds)))
                             {
                                 for (int ix = 0; ix < item.List_Animation_Images.Count; ix++)
                                 {
@@ -1018,6 +1020,7 @@ namespace TransitionsSample
                                     // Rises f_y_step pixels per drawn frame from the bottom of the
                                     // layout height.
                                     g.DrawImage(imageAnimation, (float)itemanimation.ix, i_hspace - itemanimation.fy);
+                                    imageAnimation.Dispose();
 
                                     itemanimation.fy += itemanimation.f_y_step;
                                     itemanimation.iy++;
@@ -1202,8 +1205,8 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // Retries once a second until the background's size can be read; the
-                    // constructor blocks until then.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     {
                         try
@@ -1211,7 +1214,7 @@ namespace TransitionsSample
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                             break;
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                         }
