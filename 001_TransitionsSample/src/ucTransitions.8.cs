@@ -129,14 +129,14 @@ namespace TransitionsSample
                         for (int i = 0; i < this.List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
-                            // This is whole seconds, truncated, so 5999 counts as 5. Both bounds
-                            // are exclusive: a title with start 5 and duration 3 is shown only
-                            // while this is 6 or 7.
+                            // This is whole seconds, truncated, so 5999 counts as 5. The start
+                            // counts and the end does not: a title with start 5 and duration 3
+                            // is shown while this is 5, 6 or 7.
                             int curms = istartcurrentms / 1000;
                             
       
                             
-                            if (curms > ttu.i_start_in_seconds && curms < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
+                            if (curms >= ttu.i_start_in_seconds && curms < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush currentbrush = new SolidBrush(ttu.colorText);
                                 Font currentfont = new Font(ttu.fontName, ttu.ifontSize);
@@ -248,6 +248,7 @@ namespace TransitionsSample
                             }
 
                             Image im = Image.FromFile(sx_resource);
+                            im.Dispose();
                         }
 
 
@@ -262,9 +263,9 @@ namespace TransitionsSample
                             if (!atu.b_Loaded_For_Animation_to_Play)
                                 break;
                             int curms = istartcurrentms / 1000;
-                            // This uses the same whole-second window as the titles, with both
-                            // bounds exclusive. Only the first active unit is drawn.
-                            if (curms > atu.i_start_in_seconds && curms < atu.i_start_in_seconds + atu.i_duration_in_seconds)
+                            // This uses the same whole-second window as the titles. Only the
+                            // first active unit is drawn.
+                            if (curms >= atu.i_start_in_seconds && curms < atu.i_start_in_seconds + atu.i_duration_in_seconds)
                             {
                                 for (int j = 0; j < atu.List_Animation_Images.Count; j++)
                                 {
@@ -303,6 +304,7 @@ namespace TransitionsSample
                                     // after each drawn frame, so the decoration rises. With irh
                                     // 600 and fy 50 it is drawn at y 550.
                                     g.DrawImage(imout2, apngu.ix, irh - apngu.fy);
+                                    imout2.Dispose();
 
                                     apngu.fy += apngu.f_y_step;
                                     apngu.iy++;
@@ -462,7 +464,7 @@ namespace TransitionsSample
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
@@ -713,12 +715,12 @@ namespace TransitionsSample
                          for (int i = 0; i < this.List_Text_Titles_This.Count; i++)
                          {
                              TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(i);
-                             // Whole seconds, both bounds exclusive, as in the other transitions.
+                             // Whole seconds, the start included, as in the other transitions.
                              int curms = istartcurrentms / 1000;
 
 
 
-                             if (curms > ttu.i_start_in_seconds && curms < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
+                             if (curms >= ttu.i_start_in_seconds && curms < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                              {
                                  SolidBrush currentbrush = new SolidBrush(ttu.colorText);
                                  Font currentfont = new Font(ttu.fontName, ttu.ifontSize);
@@ -820,6 +822,7 @@ namespace TransitionsSample
                              }
 
                              Image im = Image.FromFile(sx_resource);
+                             im.Dispose();
                          }
 
 
@@ -832,7 +835,7 @@ namespace TransitionsSample
                              if (!atu.b_Loaded_For_Animation_to_Play)
                                  break;
                              int curms = istartcurrentms / 1000;
-                             if (curms > atu.i_start_in_seconds && curms < atu.i_start_in_seconds + atu.i_duration_in_seconds)
+                             if (curms >= atu.i_start_in_seconds && curms < atu.i_start_in_seconds + atu.i_duration_in_seconds)
                              {
                                  for (int j = 0; j < atu.List_Animation_Images.Count; j++)
                                  {
@@ -867,6 +870,7 @@ namespace TransitionsSample
 
                                      // Rises from the bottom edge by f_y_step per drawn frame.
                                      g.DrawImage(imout2, apngu.ix, irh - apngu.fy); 
+                                     imout2.Dispose();
                                      
                                      apngu.fy += apngu.f_y_step;
 
@@ -1018,7 +1022,7 @@ namespace TransitionsSample
                         {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             Thread.Sleep(1000);
                             continue;
