@@ -110,7 +110,7 @@ namespace TransitionsSample
                             int icurrentsec = istartcurrentms / 1000;
                             // Times are whole seconds and both ends are excluded. Only the first
                             // matching caption is drawn in each frame.
-                            if (icurrentsec > tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
+                            if (icurrentsec >= tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
                             {
                                 SolidBrush sbrush = new SolidBrush(tt.colorText);
                                 Font tfont = new Font(tt.fontName,tt.ifontSize);
@@ -168,6 +168,7 @@ namespace TransitionsSample
                             }
 
                             Image imageAnimation = Image.FromFile(sFile);
+                            imageAnimation.Dispose();
 
                         }
                         for (igg = 0; igg < List_Animation_Titles.Count; igg++)
@@ -178,7 +179,7 @@ namespace TransitionsSample
                                 break; //do not display if no animation
                             }
                             int icurrentsec = istartcurrentms / 1000;
-                            if (icurrentsec > tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
+                            if (icurrentsec >= tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
                             {
 
                                 for (int index = 0;index < tt.List_Animation_Images.Count;index++)
@@ -210,6 +211,7 @@ namespace TransitionsSample
                                     // Images are placed fy above the bottom edge, and fy grows
                                     // each frame, so the images rise.
                                     g.DrawImage(tmp, tu.ix, ih - tu.fy);
+                                    tmp.Dispose();
 
                                     tu.fy = tu.fy + tu.f_y_step;
                                     tu.iy++;
@@ -354,15 +356,15 @@ namespace TransitionsSample
                 }
                 else
                 {
-                    // Reading Width or Height of a GDI+ Bitmap that is in use on another thread
-                    // can throw. This loop retries once a second and never gives up.
+                    // Reading the background size is retried once a second while the bitmap is in
+                    // use elsewhere; any other error propagates out of the constructor.
                     while (true)
                     try
                     {
                         _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         break;
                     }
-                    catch
+                    catch (InvalidOperationException)
                     {
                         Thread.Sleep(1000);
                     }
@@ -729,10 +731,10 @@ namespace TransitionsSample
                             
                             TextTitleUnit3 tt = List_Text_Titles_This.ElementAt(igg);
                             int icurrentsec = istartcurrentms / 1000;
-                            // Times are whole seconds and both ends are excluded. A start of 2 and
-                            // a duration of 3 show the caption only while the clock reads
-                            // 3000–4999 ms.
-                            if (icurrentsec > tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
+                            // Times are whole seconds; the start counts and the end does not. A
+                            // start of 2 and a duration of 3 show the caption while the clock
+                            // reads 2000–4999 ms.
+                            if (icurrentsec >= tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
                             {
                                 SolidBrush sbrush = new SolidBrush(tt.colorText);
                                 Font tfont = new Font(tt.fontName,tt.ifontSize);
@@ -799,6 +801,7 @@ namespace TransitionsSample
                             }
 
                             Image imageAnimation = Image.FromFile(sFile);
+                            imageAnimation.Dispose();
 
                         }
                         for (igg = 0; igg < List_Animation_Titles.Count; igg++)
@@ -811,7 +814,7 @@ namespace TransitionsSample
                                 break; //do not display if no animation
                             }
                             int icurrentsec = istartcurrentms / 1000;
-                            if (icurrentsec > tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
+                            if (icurrentsec >= tt.i_start_in_seconds & icurrentsec < tt.i_start_in_seconds + tt.i_duration_in_seconds)
                             {
 
                                 for (int index = 0;index < tt.List_Animation_Images.Count;index++)
@@ -843,6 +846,7 @@ namespace TransitionsSample
                                     // Images are placed fy above the bottom edge. fy grows by
                                     // f_y_step each frame, so the images rise.
                                     g.DrawImage(tmp, tu.ix, ih - tu.fy);
+                                    tmp.Dispose();
 
                                     tu.fy = tu.fy + tu.f_y_step;
                                     tu.iy++;
@@ -995,7 +999,7 @@ namespace TransitionsSample
                         _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                         break;
                     }
-                    catch
+                    catch (InvalidOperationException)
                     {
                         Thread.Sleep(1000);
                     }
