@@ -197,9 +197,9 @@ namespace TransitionsSample
                             // Whole seconds, truncated: 5999 ms counts as second 5.
                             int i_current_second = m_i_current_second_ms / 1000;
 
-                            // Both bounds are exclusive. A title with start 5 and duration 3 shows
-                            // only at seconds 6 and 7.
-                            if (i_current_second > tt3.i_start_in_seconds &&
+                            // The start second counts and the end does not. A title with start 5
+                            // and duration 3 shows at seconds 5, 6 and 7.
+                            if (i_current_second >= tt3.i_start_in_seconds &&
                                         i_current_second < tt3.i_start_in_seconds + tt3.i_duration_in_seconds)
                             {
                                 System.Drawing.SolidBrush myBrush1 = new System.Drawing.SolidBrush(tt3.colorText);
@@ -430,6 +430,8 @@ namespace TransitionsSample
 
                                 au3.b_Loaded_For_Animation_to_Play = true;
                             } // if
+
+                            imageAnimation.Dispose();
                         } // for
 
                         for (int j = 0; j < List_Animation_Titles.Count; j++)
@@ -438,8 +440,8 @@ namespace TransitionsSample
 
                             int i_current_second = m_i_current_second_ms / 1000;
 
-                            // Same exclusive time window as the titles.
-                            if (i_current_second > au3.i_start_in_seconds &&
+                            // Same time window as the titles.
+                            if (i_current_second >= au3.i_start_in_seconds &&
                                         i_current_second < au3.i_start_in_seconds + au3.i_duration_in_seconds)
                             {
                                 // скакать немного
@@ -477,6 +479,7 @@ namespace TransitionsSample
                                     // Each paint rotates the unrotated cached image, so tilt
                                     // changes never compound.
                                     e.Graphics.DrawImage(imageHeart, (float)apiu.ix, i_play_height - apiu.fy);
+                                    imageHeart.Dispose();
 
                                     apiu.fy += apiu.f_y_step;
                                     // iy only counts paints; the drawing position uses fy.
@@ -534,7 +537,7 @@ namespace TransitionsSample
                     }
 
 
-                    // Same title rules as the static pass: exclusive time window, 10 px margin,
+                    // Same title rules as the static pass: the same time window, 10 px margin,
                     // and only the first active title drawn.
                     for (int j = 0; j < List_Text_Titles.Count; j++)
                     {
@@ -542,7 +545,7 @@ namespace TransitionsSample
 
                         int i_current_second = m_i_current_second_ms / 1000;
 
-                        if (i_current_second > tt3.i_start_in_seconds &&
+                        if (i_current_second >= tt3.i_start_in_seconds &&
                                     i_current_second < tt3.i_start_in_seconds + tt3.i_duration_in_seconds)
                         {
                             System.Drawing.SolidBrush myBrush1 = new System.Drawing.SolidBrush(tt3.colorText);
@@ -740,6 +743,8 @@ namespace TransitionsSample
 
                             au3.b_Loaded_For_Animation_to_Play = true;
                         } // if
+
+                        imageAnimation.Dispose();
                     } // for
 
                     // Position and tilt advance once per paint, so extra repaints speed up the
@@ -750,7 +755,7 @@ namespace TransitionsSample
 
                         int i_current_second = m_i_current_second_ms / 1000;
 
-                        if (i_current_second > au3.i_start_in_seconds &&
+                        if (i_current_second >= au3.i_start_in_seconds &&
                                     i_current_second < au3.i_start_in_seconds + au3.i_duration_in_seconds)
                         {
                             // скакать немного
@@ -783,6 +788,7 @@ namespace TransitionsSample
                                 Image imageHeart = RotateImage2(apiu.imageAnimation, apiu.iangle);
 
                                 e.Graphics.DrawImage(imageHeart, (float)apiu.ix, i_play_height - apiu.fy);
+                                imageHeart.Dispose();
 
                                 apiu.fy += apiu.f_y_step;
                                 apiu.iy++;
