@@ -113,9 +113,9 @@ namespace TransitionsSample {
                        // Integer division truncates, so 5999 ms counts as second 5.
                        int i_current_seconds = istartcurrentms / 1000;
 
-                       // Both bounds are strict. A title with start 5 and duration 3 shows during
-                       // seconds 6 and 7 only.
-                       if ((i_current_seconds > tu3.i_start_in_seconds) && (i_current_seconds < (tu3.i_start_in_seconds + tu3.i_duration_in_seconds)))
+                       // The start second counts and the end does not. A title with start 5 and
+                       // duration 3 shows during seconds 5, 6 and 7.
+                       if ((i_current_seconds >= tu3.i_start_in_seconds) && (i_current_seconds < (tu3.i_start_in_seconds + tu3.i_duration_in_seconds)))
                          {
                              SolidBrush solidbrush = new SolidBrush(tu3.colorText);
                    
@@ -219,7 +219,12 @@ namespace TransitionsSample {
                               break;
                   }
           
-                  global::System.Drawing.Image.FromFile(sFullPath);
+                  if (sFullPath != "")
+                  {
+                      using (global::System.Drawing.Image imgSticker = global::System.Drawing.Image.FromFile(sFullPath))
+                      {
+                      }
+                  }
           
                }
 
@@ -238,7 +243,7 @@ namespace TransitionsSample {
                         int i_current_seconds = istartcurrentms / 1000;
 
 
-                       if ((i_current_seconds > au3.i_start_in_seconds) && (i_current_seconds < (au3.i_start_in_seconds + au3.i_duration_in_seconds)))
+                       if ((i_current_seconds >= au3.i_start_in_seconds) && (i_current_seconds < (au3.i_start_in_seconds + au3.i_duration_in_seconds)))
                       {
                             for (int j = 0; j < (int)(au3.List_Animation_Images.Count); j++)
                             {
@@ -271,6 +276,7 @@ namespace TransitionsSample {
                                  // Y is measured up from the bottom of the play area. Because fy
                                  // grows by f_y_step every frame, the sticker rises.
                                  g.DrawImage(imageoriginal1, pu2.ix, i_play_height - pu2.fy);
+                                 imageoriginal1.Dispose();
                    
                                  pu2.fy = pu2.fy + pu2.f_y_step;
                                  pu2.iy++;
@@ -463,7 +469,7 @@ namespace TransitionsSample {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                             break;
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                         }
@@ -766,7 +772,7 @@ namespace TransitionsSample {
                       
                        int i_current_seconds = istartcurrentms / 1000;
 
-                       if ((i_current_seconds > tu3.i_start_in_seconds) && (i_current_seconds < (tu3.i_start_in_seconds + tu3.i_duration_in_seconds)))
+                       if ((i_current_seconds >= tu3.i_start_in_seconds) && (i_current_seconds < (tu3.i_start_in_seconds + tu3.i_duration_in_seconds)))
                          {
                              SolidBrush solidbrush = new SolidBrush(tu3.colorText);
                    
@@ -861,7 +867,12 @@ namespace TransitionsSample {
                               break;
                   }
           
-                  global::System.Drawing.Image.FromFile(sFullPath);
+                  if (sFullPath != "")
+                  {
+                      using (global::System.Drawing.Image imgSticker = global::System.Drawing.Image.FromFile(sFullPath))
+                      {
+                      }
+                  }
           
                }
 
@@ -877,7 +888,7 @@ namespace TransitionsSample {
                         int i_current_seconds = istartcurrentms / 1000;
 
 
-                       if ((i_current_seconds > au3.i_start_in_seconds) && (i_current_seconds < (au3.i_start_in_seconds + au3.i_duration_in_seconds)))
+                       if ((i_current_seconds >= au3.i_start_in_seconds) && (i_current_seconds < (au3.i_start_in_seconds + au3.i_duration_in_seconds)))
                       {
                             for (int j = 0; j < (int)(au3.List_Animation_Images.Count); j++)
                             {
@@ -905,6 +916,7 @@ namespace TransitionsSample {
                                  Image imageoriginal1 = RotateImage2(pu2.imageAnimation, pu2.iangle);
 
                                  g.DrawImage(imageoriginal1, pu2.ix, i_play_height - pu2.fy);
+                                 imageoriginal1.Dispose();
                    
                                  pu2.fy = pu2.fy + pu2.f_y_step;
                                  pu2.iy++;
@@ -1068,7 +1080,7 @@ namespace TransitionsSample {
                             _clientRectangle = new Rectangle(0, 0, bg.Width, bg.Height);
                             break;
                         }
-                        catch
+                        catch (InvalidOperationException)
                         {
                             System.Threading.Thread.Sleep(1000);
                         }
