@@ -116,7 +116,7 @@ namespace Transitions
                                 // This uses the same caption window and placement rules as the
                                 // cube transition.
                                 int istartcurrenttitlesecond = istartcurrentms / 1000;
-                                if (istartcurrenttitlesecond > ttu.i_start_in_seconds &&
+                                if (istartcurrenttitlesecond >= ttu.i_start_in_seconds &&
                                     istartcurrenttitlesecond < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                                 {
                                     SolidBrush b2 = new SolidBrush(ttu.colorText);
@@ -501,12 +501,12 @@ namespace Transitions
                             // on top.
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(ii);
 
-                            // Whole seconds are compared strictly on both ends. A caption with
-                            // start 5 and duration 3 shows only while the second is 6 or 7, that
-                            // is istartcurrentms from 6000 to 7999. The break below means only the
-                            // first matching caption is drawn in each pass.
+                            // Whole seconds are compared, the start inclusive and the end
+                            // exclusive. A caption with start 5 and duration 3 shows while the
+                            // second is 5, 6 or 7, that is istartcurrentms from 5000 to 7999. The
+                            // break below means only the first matching caption is drawn in each pass.
                             int istartcurrenttitlesecond = istartcurrentms / 1000;
-                            if (istartcurrenttitlesecond > ttu.i_start_in_seconds &&
+                            if (istartcurrenttitlesecond >= ttu.i_start_in_seconds &&
                                 istartcurrenttitlesecond < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush b2 = new SolidBrush(ttu.colorText);
@@ -682,7 +682,7 @@ namespace Transitions
                             TextTitleUnit3 ttu = List_Text_Titles_This.ElementAt(ii);
 
                             int istartcurrenttitlesecond = istartcurrentms / 1000;
-                            if (istartcurrenttitlesecond > ttu.i_start_in_seconds &&
+                            if (istartcurrenttitlesecond >= ttu.i_start_in_seconds &&
                                 istartcurrenttitlesecond < ttu.i_start_in_seconds + ttu.i_duration_in_seconds)
                             {
                                 SolidBrush b2 = new SolidBrush(ttu.colorText);
@@ -770,7 +770,7 @@ namespace Transitions
                     }
                     else if (_finished)
                         g.DrawImage(_front, 0, 0);
-                    else
+                    else if (_back != null)
                         g.DrawImage(_back, 0, 0);
                 }
             }
