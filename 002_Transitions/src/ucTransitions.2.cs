@@ -91,11 +91,11 @@ namespace Transitions
                         for (int i = 0; i < List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 o = List_Text_Titles_This.ElementAt(i);
-                            // Whole seconds, truncated. Both bounds are exclusive: start 5 and
-                            // duration 3 show only during seconds 6 and 7 (6000–7999 ms), and a
-                            // duration of 1 never shows.
+                            // Whole seconds, truncated. The start counts and the end does not:
+                            // start 5 and duration 3 show during seconds 5, 6 and 7 (5000–7999
+                            // ms).
                             int icurss = istartcurrentms / 1000;
-                            if (icurss > o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
+                            if (icurss >= o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
                             {
                                 SolidBrush sb = new SolidBrush(o.colorText);
                                 Font font = new Font(o.fontName, (float)o.ifontSize);
@@ -206,12 +206,13 @@ namespace Transitions
                                 }
                                 o.b_Loaded_For_Animation_to_Play = true;
                             }
+                            imageAnimation.Dispose();
                         }
                         for (int i = 0; i < List_Animation_Titles.Count; i++)
                         {
                             AnimationUnit3 o = List_Animation_Titles.ElementAt(i);
                             int icurss = istartcurrentms / 1000;
-                            if (icurss > o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
+                            if (icurss >= o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
                             {
                                 for (int j = 0; j < o.List_Animation_Images.Count; j++)
                                 {
@@ -560,9 +561,9 @@ namespace Transitions
                         {
                             TextTitleUnit3 o = List_Text_Titles_This.ElementAt(i2);
                             int icurss = istartcurrentms / 1000;
-                            // Same whole-second, exclusive window as the fade captions. Only the
-                            // first matching caption is drawn.
-                            if (icurss > o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
+                            // Same whole-second window as the fade captions. Only the first
+                            // matching caption is drawn.
+                            if (icurss >= o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
                             {
                                 SolidBrush sb = new SolidBrush(o.colorText);
                                 Font font = new Font(o.fontName, (float)o.ifontSize);
@@ -946,10 +947,10 @@ namespace Transitions
                         for (int i2 = 0; i2 < List_Text_Titles_This.Count; i2++)
                         {
                             TextTitleUnit3 o = List_Text_Titles_This.ElementAt(i2);
-                            // Whole seconds with exclusive bounds. Only the first matching caption
+                            // Whole seconds, the start included. Only the first matching caption
                             // is drawn per frame.
                             int icurss = istartcurrentms / 1000;
-                            if (icurss > o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
+                            if (icurss >= o.i_start_in_seconds && icurss < o.i_start_in_seconds + o.i_duration_in_seconds)
                             {
                                 SolidBrush sb = new SolidBrush(o.colorText);
                                 Font font = new Font(o.fontName, (float)o.ifontSize);
