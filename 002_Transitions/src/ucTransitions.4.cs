@@ -327,11 +327,11 @@ namespace Transitions
                             int i_current_second;
                             i_current_second = istartcurrentms / 1000;
 
-                            // Times are whole seconds and both bounds are exclusive. A caption
-                            // with start 2 and duration 3 shows only while the second is 3 or 4,
-                            // i.e. istartcurrentms 3000 to 4999. A caption with a duration of 1 or
-                            // less never shows.
-                            if (i_current_second > item.i_start_in_seconds && i_current_second < (item.i_start_in_seconds + item.i_duration_in_seconds))
+                            // Times are whole seconds; the start counts and the end does not. A
+                            // caption with start 2 and duration 3 shows while the second is 2, 3
+                            // or 4, i.e. istartcurrentms 2000 to 4999. A caption with a duration
+                            // of 0 or less never shows.
+                            if (i_current_second >= item.i_start_in_seconds && i_current_second < (item.i_start_in_seconds + item.i_duration_in_seconds))
                             {
                                 SolidBrush rectBrush_Text = new SolidBrush(item.colorText);
 
@@ -500,7 +500,7 @@ namespace Transitions
                             int i_current_second;
                             i_current_second = istartcurrentms / 1000;
 
-                            if (i_current_second > item.i_start_in_seconds && i_current_second < (item.i_start_in_seconds + item.i_duration_in_seconds))
+                            if (i_current_second >= item.i_start_in_seconds && i_current_second < (item.i_start_in_seconds + item.i_duration_in_seconds))
                             {
                                 SolidBrush rectBrush_Text = new SolidBrush(item.colorText);
 
@@ -647,10 +647,11 @@ namespace Transitions
                         _clientRectangle = new Rectangle(0, 0, _front.Width, _front.Height);
                     else
                         _clientRectangle = new Rectangle(0, 0, _back.Width, _back.Height);
-                    // The transition image is rebuilt from the new back image, and every dissolved
-                    // pixel is replayed below, because the old bitmap has the old size.
+                    // The transition image is rebuilt from the new back image, or blank when there
+                    // is none, and every dissolved pixel is replayed below, because the old bitmap
+                    // has the old size.
                     _transition.Dispose();
-                    _transition = (Bitmap)_back.Clone();
+                    _transition = _back != null ? (Bitmap)_back.Clone() : new Bitmap(_clientRectangle.Width, _clientRectangle.Height, PixelFormat.Format32bppArgb);
                     int newImageSize = _clientRectangle.Width * _clientRectangle.Height;
                     // When growing, new offsets are appended and each is swapped with a random
                     // earlier slot. This mixes them into the existing order without reshuffling
@@ -1022,7 +1023,7 @@ namespace Transitions
                             int i_current_second;
                             i_current_second = istartcurrentms / 1000;
 
-                            if (i_current_second > item.i_start_in_seconds && i_current_second < (item.i_start_in_seconds + item.i_duration_in_seconds))
+                            if (i_current_second >= item.i_start_in_seconds && i_current_second < (item.i_start_in_seconds + item.i_duration_in_seconds))
                             {
                                 SolidBrush rectBrush_Text = new SolidBrush(item.colorText);
 
@@ -1137,8 +1138,6 @@ namespace Transitions
                             }
                         }
 
-                        if (_transition != null)
-                            _transition.Dispose();
                         iFrame++;
 
                         return;
