@@ -159,11 +159,11 @@ namespace Transitions
                         for (int k = 0; k < List_Text_Titles_This.Count; k++)
                         {
                             var produ = List_Text_Titles_This.ElementAt(k);
-                            // Seconds come from integer division, and both bounds are exclusive.
-                            // For example, start 5 with duration 3 shows the caption only in
-                            // seconds 6 and 7, that is 6000 to 7999 ms.
+                            // Seconds come from integer division; the start counts and the end
+                            // does not. For example, start 5 with duration 3 shows the caption
+                            // in seconds 5, 6 and 7, that is 5000 to 7999 ms.
                             int icurrentseconds = istartcurrentms / 1000;
-                            if (icurrentseconds > produ.i_start_in_seconds &&
+                            if (icurrentseconds >= produ.i_start_in_seconds &&
                                 icurrentseconds < (produ.i_start_in_seconds + produ.i_duration_in_seconds))
                             {
                                 System.Drawing.SolidBrush drawBrush = new System.Drawing.SolidBrush(produ.colorText);
@@ -249,9 +249,6 @@ namespace Transitions
                                 break;
                             }
                         }
-                        // The transition bitmap is released once drawn. The next Step builds a new
-                        // one through CreateTransitionImage.
-                        _transition.Dispose();
                         // Counting the drawn frame releases the gate in Step.
                         iFrame++;
                     } else
@@ -602,7 +599,7 @@ namespace Transitions
                         {
                             var produ = List_Text_Titles_This.ElementAt(k);
                             int icurrentseconds = istartcurrentms / 1000;
-                            if (icurrentseconds > produ.i_start_in_seconds &&
+                            if (icurrentseconds >= produ.i_start_in_seconds &&
                                 icurrentseconds < (produ.i_start_in_seconds + produ.i_duration_in_seconds))
                             {
                                 System.Drawing.SolidBrush drawBrush = new System.Drawing.SolidBrush(produ.colorText);
@@ -991,10 +988,10 @@ namespace Transitions
                         for (int k = 0; k < List_Text_Titles_This.Count; k++)
                         {
                             var produ = List_Text_Titles_This.ElementAt(k);
-                            // Whole seconds with exclusive bounds: start 5 with duration 3 shows
-                            // only in seconds 6 and 7.
+                            // Whole seconds, the start included: start 5 with duration 3 shows
+                            // in seconds 5, 6 and 7.
                             int icurrentseconds = istartcurrentms / 1000;
-                            if (icurrentseconds > produ.i_start_in_seconds &&
+                            if (icurrentseconds >= produ.i_start_in_seconds &&
                                 icurrentseconds < (produ.i_start_in_seconds + produ.i_duration_in_seconds))
                             {
                                 System.Drawing.SolidBrush drawBrush = new System.Drawing.SolidBrush(produ.colorText);
