@@ -307,11 +307,11 @@ namespace Transitions
                         {
                             TextTitleUnit3 cur = List_Text_Titles_This.ElementAt(i);
                             int icurrentseconds = istartcurrentms / 1000;
-                            // The caption window uses whole seconds with strict comparisons at
-                            // both ends. Example: start 2 with duration 3 shows the caption only
-                            // while the clock reads 3 or 4 seconds, that is from 3000 to 4999 ms.
-                            // A duration of 1 or less is never shown.
-                            if (icurrentseconds > cur.i_start_in_seconds && icurrentseconds < (cur.i_start_in_seconds + cur.i_duration_in_seconds))
+                            // The caption window uses whole seconds, including the start second
+                            // and excluding the end. Example: start 2 with duration 3 shows the
+                            // caption while the clock reads 2, 3 or 4 seconds, that is from 2000
+                            // to 4999 ms. A duration of 0 or less is never shown.
+                            if (icurrentseconds >= cur.i_start_in_seconds && icurrentseconds < (cur.i_start_in_seconds + cur.i_duration_in_seconds))
                             {
                                 SolidBrush tmpbrushtext = new SolidBrush(cur.colorText);
                                 Font tmpfont = new Font(cur.fontName, (float)cur.ifontSize);
@@ -879,9 +879,9 @@ namespace Transitions
                         {
                             TextTitleUnit3 cur = List_Text_Titles_This.ElementAt(i);
                             int icurrentseconds = istartcurrentms / 1000;
-                            // Whole-second window with strict ends; a duration of 1 or less never
-                            // shows.
-                            if (icurrentseconds > cur.i_start_in_seconds && icurrentseconds < (cur.i_start_in_seconds + cur.i_duration_in_seconds))
+                            // Whole-second window, the start included; a duration of 0 or less
+                            // never shows.
+                            if (icurrentseconds >= cur.i_start_in_seconds && icurrentseconds < (cur.i_start_in_seconds + cur.i_duration_in_seconds))
                             {
                                 SolidBrush tmpbrushtext = new SolidBrush(cur.colorText);
                                 Font tmpfont = new Font(cur.fontName, (float)cur.ifontSize);
@@ -1403,9 +1403,9 @@ namespace Transitions
                         {
                             TextTitleUnit3 cur = List_Text_Titles_This.ElementAt(i);
                             int icurrentseconds = istartcurrentms / 1000;
-                            // Whole-second window with strict ends. A caption starting at 2 for 3
-                            // seconds shows from 3000 to 4999 ms.
-                            if (icurrentseconds > cur.i_start_in_seconds && icurrentseconds < (cur.i_start_in_seconds + cur.i_duration_in_seconds))
+                            // Whole-second window, the start included. A caption starting at 2
+                            // for 3 seconds shows from 2000 to 4999 ms.
+                            if (icurrentseconds >= cur.i_start_in_seconds && icurrentseconds < (cur.i_start_in_seconds + cur.i_duration_in_seconds))
                             {
                                 SolidBrush tmpbrushtext = new SolidBrush(cur.colorText);
                                 Font tmpfont = new Font(cur.fontName, (float)cur.ifontSize);
