@@ -262,10 +262,9 @@ namespace Transitions {
 						{
 							TextTitleUnit3 a = List_Text_Titles_This.ElementAt(i);
 							int isec = istartcurrentms/1000;
-							// Both bounds are exclusive and in whole seconds. A caption starting
-							// at 5 for 3 seconds shows only while the clock reads 6 or 7, and a
-							// caption lasting one second never shows.
-							if(isec>a.i_start_in_seconds && isec<a.i_start_in_seconds+a.i_duration_in_seconds) 
+							// The window is in whole seconds, the start included. A caption
+							// starting at 5 for 3 seconds shows while the clock reads 5, 6 or 7.
+							if(isec>=a.i_start_in_seconds && isec<a.i_start_in_seconds+a.i_duration_in_seconds) 
 							{
 								SolidBrush fontbrush = new SolidBrush(a.colorText);
 								Font font = new Font(a.fontName,a.ifontSize);
@@ -351,7 +350,7 @@ namespace Transitions {
 						// corner: the new photo once finished, the old one before the start.
 						if(_finished)
 						{
-							g.DrawImage(_front,0,0);
+							if(_front!=null) g.DrawImage(_front,0,0);
 						}
 						else {
 							g.DrawImage(_back,0,0);
@@ -593,7 +592,7 @@ namespace Transitions {
 						{
 							TextTitleUnit3 a = List_Text_Titles_This.ElementAt(i);
 							int isec = istartcurrentms/1000;
-							if(isec>a.i_start_in_seconds && isec<a.i_start_in_seconds+a.i_duration_in_seconds) 
+							if(isec>=a.i_start_in_seconds && isec<a.i_start_in_seconds+a.i_duration_in_seconds) 
 							{
 								SolidBrush fontbrush = new SolidBrush(a.colorText);
 								Font font = new Font(a.fontName,a.ifontSize);
