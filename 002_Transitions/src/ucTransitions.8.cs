@@ -100,9 +100,9 @@ namespace Transitions
 
                             int i3 = istartcurrentms / 1000;
 
-                            // Captions use whole seconds with strict bounds. With a start of 5 and
-                            // a duration of 3, the caption shows only from 6000 to 7999 ms.
-                            if (i3 > textTitleUnit_0.i_start_in_seconds && i3 < textTitleUnit_0.i_start_in_seconds + textTitleUnit_0.i_duration_in_seconds)
+                            // Captions use whole seconds. With a start of 5 and
+                            // a duration of 3, the caption shows from 5000 to 7999 ms.
+                            if (i3 >= textTitleUnit_0.i_start_in_seconds && i3 < textTitleUnit_0.i_start_in_seconds + textTitleUnit_0.i_duration_in_seconds)
                             {
                                 SolidBrush brush = new SolidBrush(textTitleUnit_0.colorText);
                                 Font font = new Font(textTitleUnit_0.fontName, (float)(textTitleUnit_0.ifontSize));
@@ -680,10 +680,10 @@ namespace Transitions
 
                             int i3 = istartcurrentms / 1000;
 
-                            // Times are compared in whole seconds, with strict bounds on both
-                            // ends. With a start of 5 and a duration of 3, the caption shows only
-                            // while istartcurrentms is between 6000 and 7999.
-                            if (i3 > textTitleUnit_0.i_start_in_seconds && i3 < textTitleUnit_0.i_start_in_seconds + textTitleUnit_0.i_duration_in_seconds)
+                            // Times are compared in whole seconds. With a start of 5 and a
+                            // duration of 3, the caption shows while istartcurrentms is
+                            // between 5000 and 7999.
+                            if (i3 >= textTitleUnit_0.i_start_in_seconds && i3 < textTitleUnit_0.i_start_in_seconds + textTitleUnit_0.i_duration_in_seconds)
                             {
                                 SolidBrush brush = new SolidBrush(textTitleUnit_0.colorText);
                                 // The size is in points, the default unit for this Font
