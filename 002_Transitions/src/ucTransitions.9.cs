@@ -45,9 +45,9 @@ namespace Transitions
                         {
                             TextTitleUnit3 txt = List_Text_Titles_This.ElementAt<TextTitleUnit3>(ii);
                             int ilolou = istartcurrentms / 1000;
-                            // Whole seconds with strict bounds: start 2 and duration 3 shows from
-                            // 3000 to 4999 ms. Only the first match is drawn.
-                            if (ilolou > txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
+                            // Whole seconds, the start included: start 2 and duration 3 shows
+                            // from 2000 to 4999 ms. Only the first match is drawn.
+                            if (ilolou >= txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
                             {
                                 SolidBrush p = new SolidBrush(txt.colorText);
                                 Font f = new Font(txt.fontName, txt.ifontSize);
@@ -220,7 +220,7 @@ namespace Transitions
                         {
                             TextTitleUnit3 txt = List_Text_Titles_This.ElementAt<TextTitleUnit3>(ii);
                             int ilolou = istartcurrentms / 1000;
-                            if (ilolou > txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
+                            if (ilolou >= txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
                             {
                                 SolidBrush p = new SolidBrush(txt.colorText);
                                 Font f = new Font(txt.fontName, txt.ifontSize);
@@ -693,11 +693,11 @@ namespace Transitions
                         {
                             TextTitleUnit3 txt = List_Text_Titles_This.ElementAt<TextTitleUnit3>(ii);
                             int ilolou = istartcurrentms / 1000;
-                            // Captions use whole seconds and strict comparisons. A caption with
-                            // start 2 and duration 3 shows only while the clock is in seconds 3
-                            // and 4, that is from 3000 to 4999 ms. Only the first matching caption
-                            // is drawn, because of the break below.
-                            if (ilolou > txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
+                            // Captions use whole seconds, the start included. A caption with start
+                            // 2 and duration 3 shows while the clock is in seconds 2, 3 and 4,
+                            // that is from 2000 to 4999 ms. Only the first matching caption is
+                            // drawn, because of the break below.
+                            if (ilolou >= txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
                             {
                                 SolidBrush p = new SolidBrush(txt.colorText);
                                 Font f = new Font(txt.fontName, txt.ifontSize);
@@ -899,7 +899,7 @@ namespace Transitions
                         {
                             TextTitleUnit3 txt = List_Text_Titles_This.ElementAt<TextTitleUnit3>(ii);
                             int ilolou = istartcurrentms / 1000;
-                            if (ilolou > txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
+                            if (ilolou >= txt.i_start_in_seconds && ilolou < (txt.i_start_in_seconds + txt.i_duration_in_seconds))
                             {
                                 SolidBrush p = new SolidBrush(txt.colorText);
                                 Font f = new Font(txt.fontName, txt.ifontSize);
@@ -985,7 +985,10 @@ namespace Transitions
                     {
                         // Outside a transition, the finished state shows the new picture and any
                         // other state shows the old one, both unscaled.
-                        g.DrawImage(_front, 0, 0);
+                        if (_front != null)
+                        {
+                            g.DrawImage(_front, 0, 0);
+                        }
                     }
                     else
                     {
