@@ -249,11 +249,11 @@ namespace Transitions
 						for (int k = 0; k < List_Text_Titles_This.Count; k++)
 						{
 							TextTitleUnit3 pu = List_Text_Titles_This.ElementAt(k);
-							// Milliseconds are truncated to whole seconds, and both ends of the
-							// window are exclusive. Start 3 with duration 2 shows only during
-							// 4000–4999 ms, and a duration of 1 never shows.
+							// Milliseconds are truncated to whole seconds; the window includes its
+							// start second and excludes its end. Start 3 with duration 2 shows
+							// during 3000–4999 ms.
 							int istartms = istartcurrentms / 1000;
-							if (istartms > pu.i_start_in_seconds && istartms < pu.i_start_in_seconds + pu.i_duration_in_seconds)
+							if (istartms >= pu.i_start_in_seconds && istartms < pu.i_start_in_seconds + pu.i_duration_in_seconds)
 							{
 								SolidBrush mybrush = new SolidBrush(pu.colorText);
 								Font myfont = new Font(pu.fontName, pu.ifontSize);
@@ -640,6 +640,7 @@ namespace Transitions
                             {
                                 Thread.Sleep(0);
                             }
+                            b3.Dispose();
 
                         }
                         if (_b_Trial && _recordingmode)
@@ -657,7 +658,7 @@ namespace Transitions
 						{
 							TextTitleUnit3 pu = List_Text_Titles_This.ElementAt(k);
 							int istartms = istartcurrentms / 1000;
-							if (istartms > pu.i_start_in_seconds && istartms < pu.i_start_in_seconds + pu.i_duration_in_seconds)
+							if (istartms >= pu.i_start_in_seconds && istartms < pu.i_start_in_seconds + pu.i_duration_in_seconds)
 							{
 								SolidBrush mybrush = new SolidBrush(pu.colorText);
 
@@ -1027,7 +1028,7 @@ namespace Transitions
 						{
 							TextTitleUnit3 pu = List_Text_Titles_This.ElementAt(k);
 							int istartms = istartcurrentms / 1000;
-							if (istartms > pu.i_start_in_seconds && istartms < pu.i_start_in_seconds + pu.i_duration_in_seconds)
+							if (istartms >= pu.i_start_in_seconds && istartms < pu.i_start_in_seconds + pu.i_duration_in_seconds)
 							{
 								SolidBrush mybrush = new SolidBrush(pu.colorText);
 								Font myfont = new Font(pu.fontName, pu.ifontSize);
