@@ -178,12 +178,12 @@ namespace TransitionsSample {
             return DEFAULT_VALUE;
         }
         /// <summary>
-        /// The strings are read once, from lang.ini in the current working directory. Changing
+        /// The strings are read once, from lang.ini in the executable's folder. Changing
         /// sLanguage later does not relabel an existing strip.
         /// </summary>
         private void SetLang() {
             string scurlang = Settings.Default.sLanguage;
-            string inifilepath = System.IO.Directory.GetCurrentDirectory();
+            string inifilepath = Application.StartupPath;
             inifilepath += "\\lang.ini";
             // "-1" is what the strip shows for any key missing from the chosen section.
             string Value = READ_VALUE(scurlang, "IDD_TMP3091", inifilepath, "-1");

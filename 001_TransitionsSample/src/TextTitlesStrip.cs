@@ -120,11 +120,10 @@ namespace TransitionsSample
 
         private void SetLang()
         {
-            // The hint text comes from lang.ini, under the section named by the sLanguage setting.
-            // The path is built from the current directory, so it depends on where the process was
-            // started.
+            // The hint text comes from lang.ini in the executable's folder, under the section named
+            // by the sLanguage setting.
             string strlng = global::TransitionsSample.Properties.Settings.Default.sLanguage;
-            string strLangPath = System.IO.Directory.GetCurrentDirectory() + "\\lang.ini";
+            string strLangPath = Application.StartupPath + "\\lang.ini";
             IniFile LANG = new IniFile(strLangPath);
 
             this.stextstamps = LANG.IniReadValue(strlng, "IDD_TMP3085");
