@@ -37,10 +37,10 @@ namespace Transitions
                         for (int i = 0; i < List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 vic = List_Text_Titles_This.ElementAt(i) as TextTitleUnit3;
-                            // Same whole-second, strict-bound timing as the other turns. A caption
-                            // starting at 0 never shows in its first second.
+                            // Same whole-second timing as the other turns, the start second
+                            // included.
                             int icur = istartcurrentms / 1000; // coge los segundos
-                            if (icur > vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
+                            if (icur >= vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
                             {
                                 SolidBrush textBrush = new SolidBrush(vic.colorText); //clr
                                 Font fonnt = new Font(vic.fontName, vic.ifontSize);
@@ -176,7 +176,7 @@ namespace Transitions
                         {
                             TextTitleUnit3 vic = List_Text_Titles_This.ElementAt(i) as TextTitleUnit3;
                             int icur = istartcurrentms / 1000; // coge los segundos
-                            if (icur > vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
+                            if (icur >= vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
                             {
                                 SolidBrush textBrush = new SolidBrush(vic.colorText); //clr
                                 Font fonnt = new Font(vic.fontName, vic.ifontSize);
@@ -540,12 +540,12 @@ namespace Transitions
                         for (int i = 0; i < List_Text_Titles_This.Count; i++)
                         {
                             TextTitleUnit3 vic = List_Text_Titles_This.ElementAt(i) as TextTitleUnit3;
-                            // Captions are timed in whole seconds with strict bounds. A caption
-                            // with start 2 and duration 3 shows only while the clock reads 3 or 4
-                            // s (3000 to 4999 ms). Only the first caption that matches is drawn,
-                            // because of the break.
+                            // Captions are timed in whole seconds, the start second included. A
+                            // caption with start 2 and duration 3 shows while the clock reads 2,
+                            // 3 or 4 s (2000 to 4999 ms). Only the first caption that matches is
+                            // drawn, because of the break.
                             int icur = istartcurrentms / 1000; // coge los segundos
-                            if (icur > vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
+                            if (icur >= vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
                             {
                                 SolidBrush textBrush = new SolidBrush(vic.colorText); //clr
                                 Font fonnt = new Font(vic.fontName, vic.ifontSize);
@@ -693,7 +693,7 @@ namespace Transitions
                         {
                             TextTitleUnit3 vic = List_Text_Titles_This.ElementAt(i) as TextTitleUnit3;
                             int icur = istartcurrentms / 1000; // coge los segundos
-                            if (icur > vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
+                            if (icur >= vic.i_start_in_seconds && icur < vic.i_start_in_seconds + vic.i_duration_in_seconds)
                             {
                                 SolidBrush textBrush = new SolidBrush(vic.colorText); //clr
                                 Font fonnt = new Font(vic.fontName, vic.ifontSize);

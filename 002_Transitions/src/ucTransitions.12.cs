@@ -51,7 +51,7 @@ namespace Transitions
                             // top.
                             var x = List_Text_Titles_This.ElementAt(ii);
                             int ici100ms = istartcurrentms / 1000;
-                            if (ici100ms > x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
+                            if (ici100ms >= x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
                             {
                                 var fg1 = new SolidBrush(x.colorText);
 
@@ -216,7 +216,7 @@ namespace Transitions
                         {
                             var x = List_Text_Titles_This.ElementAt(ii);
                             int ici100ms = istartcurrentms / 1000;
-                            if (ici100ms > x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
+                            if (ici100ms >= x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
                             {
                                 var fg1 = new SolidBrush(x.colorText);
 
@@ -681,10 +681,10 @@ namespace Transitions
                         for (int ii = 0; ii < List_Text_Titles_This.Count; ii++)
                         {
                             var x = List_Text_Titles_This.ElementAt(ii);
-                            // Seconds are truncated and both comparisons are strict. Example:
-                            // start 3 with duration 2 is visible only from 4000 to 4999 ms.
+                            // Seconds are truncated; the start counts and the end does not.
+                            // Example: start 3 with duration 2 is visible from 3000 to 4999 ms.
                             int ici100ms = istartcurrentms / 1000;
-                            if (ici100ms > x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
+                            if (ici100ms >= x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
                             {
                                 var fg1 = new SolidBrush(x.colorText);
 
@@ -1116,7 +1116,7 @@ namespace Transitions
                         {
                             var x = List_Text_Titles_This.ElementAt(ii);
                             int ici100ms = istartcurrentms / 1000;
-                            if (ici100ms > x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
+                            if (ici100ms >= x.i_start_in_seconds && ici100ms < x.i_start_in_seconds + x.i_duration_in_seconds)
                             {
                                 var fg1 = new SolidBrush(x.colorText);
 
