@@ -6,7 +6,7 @@ using Xunit;
 namespace TransitionsSample.Tests
 {
     /// <summary>
-    /// Captions come from lang.ini in the current folder, in the section of the chosen language.
+    /// Captions come from lang.ini in the program's folder, in the section of the chosen language.
     /// </summary>
     public class LanguageTests
     {
@@ -14,14 +14,27 @@ namespace TransitionsSample.Tests
         public void Every_caption_of_the_export_dialog_is_in_lang_ini()
         {
             Properties.Settings.Default.sLanguage = "en";
-            using (FormExportVideo export = new FormExportVideo())
+            // Started from another folder, the program still finds its lang.ini.
+            string started = Directory.GetCurrentDirectory();
+            Directory.CreateDirectory(TestFiles.Folder);
+            Directory.SetCurrentDirectory(TestFiles.Folder);
+            try
             {
-                export.Show();
-                Control[] all = export.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Concat(new[] { c })).ToArray();
+                using (new TextTitlesStrip())
+                using (new AnimStrip())
+                using (FormExportVideo export = new FormExportVideo())
+                {
+                    export.Show();
+                    Control[] all = export.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Concat(new[] { c })).ToArray();
 
-                Assert.Equal("Export Video", export.Text);
-                Assert.DoesNotContain(all, c => c.Text == "-1");
-                Assert.Contains(all, c => c.Text == "Video Bit Rate (kbps)");
+                    Assert.Equal("Export Video", export.Text);
+                    Assert.DoesNotContain(all, c => c.Text == "-1");
+                    Assert.Contains(all, c => c.Text == "Video Bit Rate (kbps)");
+                }
+            }
+            finally
+            {
+                Directory.SetCurrentDirectory(started);
             }
         }
 

@@ -98,12 +98,12 @@ namespace TransitionsSample.Tests
             {
                 TextTitlesStrip strip = Find<TextTitlesStrip>(window, "textTitlesStrip1");
                 // 20 px into the first slide's transition part: second 0. The title shows at
-                // seconds 1 to 3, white on black.
+                // seconds 0 to 3, white on black.
                 Press(strip, MouseButtons.Right, 20);
                 strip.Refresh();
 
                 List<Bitmap> frames = Record(window.ucTransitions1);
-                Assert.Equal(0, Count(frames[5], Color.Black));
+                Assert.True(Count(frames[5], Color.Black) > 10);
                 Assert.True(Count(frames[15], Color.Black) > 10);
 
                 Press(strip, MouseButtons.Right, 20);
@@ -124,12 +124,12 @@ namespace TransitionsSample.Tests
 
                 // Hearts were added and the double-click made them gifts, which are green: on
                 // the red and blue photos, still and at 24 frames a second, only gifts are
-                // green. They rise into sight while the clock reads seconds 1 to 3.
+                // green. They rise into sight while the clock reads seconds 0 to 3.
                 window.ucTransitions1.Images[1].Path = TestFiles.Photo(Color.Red);
                 List<Bitmap> frames = Record(window.ucTransitions1, 24);
                 Color gift = Color.Green;
                 Assert.True(frames.Skip(24).Take(24).Concat(frames.Skip(72).Take(24)).Any(f => Count(f, gift) > 0));
-                Assert.Equal(0, Count(frames[10], gift));
+                Assert.Equal(0, Count(frames[120], gift));
             }
         }
 

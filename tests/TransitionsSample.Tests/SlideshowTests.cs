@@ -100,12 +100,12 @@ namespace TransitionsSample.Tests
         public void A_title_shows_only_within_its_seconds()
         {
             ucTransitions show = Show(TransitionEffects.Fade);
-            // From second 0 for 2 s: shown while the clock reads second 1.
+            // From second 0 for 2 s: shown while the clock reads seconds 0 and 1.
             show.AddLast(0, 2, "TITLE", true, Color.White, 4, "Arial", 20, 0, 0, Color.Black);
 
             List<Bitmap> frames = Record(show);
 
-            Assert.Equal(0, Count(frames[5], Color.Black));
+            Assert.True(Count(frames[5], Color.Black) > 10);
             Assert.True(Count(frames[15], Color.Black) > 10);
             Assert.Equal(0, Count(frames[25], Color.Black));
         }
@@ -115,13 +115,13 @@ namespace TransitionsSample.Tests
         {
             ucTransitions show = Show(TransitionEffects.None);
             // Balloons from second 0 for 2 s; they start below the frame and rise while the clock
-            // reads second 1, so with 40 of them some come into sight.
+            // reads seconds 0 and 1, so with 40 of them some come into sight.
             show.AddLastAnimation(0, 2, 0, 0, 3, 40, 33, false, new LinkedList<AnimationPNGUnit>());
 
             List<Bitmap> frames = Record(show);
 
             Color balloon = Color.RoyalBlue;
-            Assert.Equal(0, Count(frames[5], balloon));
+            Assert.True(Enumerable.Range(0, 10).Any(i => Count(frames[i], balloon) > 0));
             Assert.True(Enumerable.Range(10, 10).Any(i => Count(frames[i], balloon) > 0));
         }
 
@@ -144,6 +144,25 @@ namespace TransitionsSample.Tests
             {
                 Properties.Settings.Default.TrialVersion = true;
             }
+        }
+
+        [Fact]
+        public void A_fade_played_on_screen_leaves_the_recording_speed_uncalibrated()
+        {
+            Properties.Settings.Default.fSpeedFactor = -1;
+            using (System.Windows.Forms.Form form = new System.Windows.Forms.Form())
+            {
+                ucTransitions show = Show(TransitionEffects.Fade);
+                form.Controls.Add(show);
+                form.Show();
+                show.Start();
+                // The fade into green runs from 2 s to 3 s.
+                DateTime end = DateTime.Now.AddSeconds(4);
+                PumpUntil(() => DateTime.Now > end, 6000);
+                show.Stop();
+            }
+
+            Assert.Equal(-1, Properties.Settings.Default.fSpeedFactor);
         }
 
         [Fact]
