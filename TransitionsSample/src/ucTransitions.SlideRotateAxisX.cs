@@ -615,7 +615,7 @@ namespace TransitionsSample {
                                 // Step returned without moving a frame. While recording it adds
                                 // the fixed fSpeedFactor per 1 ms tick; on screen it adds
                                 // stepTime, matching the timer period.
-                                istartcurrentms = istartcurrentms + (int)TransitionsSample.Properties.Settings.Default.fSpeedFactor;
+                                istartcurrentms = istartcurrentms + TransitionsSample.Properties.Settings.Default.fSpeedFactor;
                             }
                             else {
                                 istartcurrentms = istartcurrentms + _stepTime;
