@@ -593,11 +593,11 @@ namespace TransitionsSample
                 // Calibrates once: the first finished recording fade while the setting is -1 stores
                 // transitionTime / clock ticks / 2 with integer division and saves it. Example:
                 // 2000 / 500 / 2 = 2. A tick count of 0, or above transitionTime / 2, stores nothing.
-                if (TransitionsSample.Properties.Settings.Default.fSpeedFactor == -1 && _recordingmode
-                    && istartcurrentms - istarttimecurrentms > 0
-                    && _transitionTime / (istartcurrentms - istarttimecurrentms) / 2 > 0)
+                int ticks = istartcurrentms - istarttimecurrentms;
+                int speedFactor = ticks > 0 ? _transitionTime / ticks / 2 : 0;
+                if (TransitionsSample.Properties.Settings.Default.fSpeedFactor == -1 && _recordingmode && speedFactor > 0)
                 {
-                    TransitionsSample.Properties.Settings.Default.fSpeedFactor = _transitionTime / (istartcurrentms - istarttimecurrentms) / 2;
+                    TransitionsSample.Properties.Settings.Default.fSpeedFactor = speedFactor;
                     TransitionsSample.Properties.Settings.Default.Save();
                 }
 				base.Finish ();
