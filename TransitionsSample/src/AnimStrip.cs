@@ -269,8 +269,9 @@ namespace TransitionsSample {
             e.Graphics.FillRectangle(sbbrush1, e.Graphics.VisibleClipBounds);
             sbbrush1.Dispose();
             
-            // With no animations only the localized placeholder is drawn, and no image is built.
-            if (List_Text_Titles.Count == 0)
+            // With no animations, or no slides to place them on, only the localized placeholder is
+            // drawn, and no image is built.
+            if (List_Text_Titles.Count == 0 || SlidesList.Count == 0)
             {
                 using (Font arialFont = new Font("Verdana", 20f, FontStyle.Regular, GraphicsUnit.Pixel))
                 {
@@ -281,12 +282,10 @@ namespace TransitionsSample {
                 return;
             }
             
-            // The image is 160 px per slide. With animations but no slides the width is 0, which a
-            // Bitmap cannot be created with.
+            // The image is 160 px per slide.
             int c_totalwidth = SlidesList.Count * 160;
             int c_totalheight = this.Height;
-            var image = new Bitmap(c_totalwidth, c_totalheight, PixelFormat.Format24bppRgb);
-            
+            using (var image = new Bitmap(c_totalwidth, c_totalheight, PixelFormat.Format24bppRgb))
             using (Graphics graph = Graphics.FromImage(image))
             {
                 graph.FillRectangle(Brushes.LightSteelBlue, 0, 0, c_totalwidth, c_totalheight);
@@ -582,13 +581,11 @@ namespace TransitionsSample {
             {
                 if (i_Selected_Text_Title == -1)
                 {
-                    // Both events are invoked without a null check, so a handler must be attached
-                    // before a right click arrives.
-                    MouseRightClick(sender, e);
+                    MouseRightClick?.Invoke(sender, e);
                 }
                 else
                 {
-                    MouseRightClickOverTextTitle(sender, e);
+                    MouseRightClickOverTextTitle?.Invoke(sender, e);
                 }
             }
             else if (e.Button == System.Windows.Forms.MouseButtons.Left)
@@ -618,7 +615,7 @@ namespace TransitionsSample {
             {
                 // Raised only when a bar was hit. The index is left in i_Selected_Text_Title for
                 // the handler.
-                MouseDoubleClickOverTextTitle(sender, e);
+                MouseDoubleClickOverTextTitle?.Invoke(sender, e);
             }
         }
 

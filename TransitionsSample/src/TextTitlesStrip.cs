@@ -185,8 +185,9 @@ namespace TransitionsSample
             e.Graphics.FillRectangle(brushWhite, e.Graphics.VisibleClipBounds);
             brushWhite.Dispose();
 
-            // With no titles, only the localized hint is drawn and no bitmap is built.
-            if (this.List_Text_Titles.Count == 0)
+            // With no titles, or no slides to place them on, only the localized hint is drawn and
+            // no bitmap is built.
+            if (this.List_Text_Titles.Count == 0 || this.SlidesList.Count == 0)
             {
                 using (Font fontstamps = new Font("Verdana", 20, FontStyle.Regular, GraphicsUnit.Pixel))
                 {
@@ -203,9 +204,8 @@ namespace TransitionsSample
 
             // Positions are worked out again on every paint and stored back into the titles,
             // because the mouse handlers hit-test against them.
-            Image image = new Bitmap(iwimage, ihimage,
-                                System.Drawing.Imaging.PixelFormat.Format24bppRgb);
-
+            using (Image image = new Bitmap(iwimage, ihimage,
+                                System.Drawing.Imaging.PixelFormat.Format24bppRgb))
             using (Graphics g = Graphics.FromImage(image))
             {
                 g.FillRectangle(Brushes.White, 0, 0, iwimage, ihimage);  
@@ -493,8 +493,8 @@ namespace TransitionsSample
             // i_Selected_Text_Title and isecofmousedown.
             if (e.Button == MouseButtons.Right)
             {
-               if (this.i_Selected_Text_Title == - 1 ) this.MouseRightClick(sender, e);
-                else this.MouseRightClickOverTextTitle(sender, e);
+               if (this.i_Selected_Text_Title == - 1 ) this.MouseRightClick?.Invoke(sender, e);
+                else this.MouseRightClickOverTextTitle?.Invoke(sender, e);
             }
             else if (e.Button == MouseButtons.Left)
             {
@@ -526,7 +526,7 @@ namespace TransitionsSample
 
             // The double-click event fires only over a title. A double-click on empty space only
             // resets the selection.
-            if (this.i_Selected_Text_Title != -1) this.MouseDoubleClickOverTextTitle(sender, e);
+            if (this.i_Selected_Text_Title != -1) this.MouseDoubleClickOverTextTitle?.Invoke(sender, e);
         }
 
         protected override void Dispose(bool disposing)

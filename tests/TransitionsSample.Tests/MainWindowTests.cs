@@ -214,6 +214,42 @@ namespace TransitionsSample.Tests
         }
 
         [Fact]
+        public void A_strip_with_items_paints_before_it_has_slides_and_takes_clicks_with_no_handler_attached()
+        {
+            using (Form form = new Form())
+            {
+                TextTitlesStrip titles = new TextTitlesStrip();
+                AnimStrip animations = new AnimStrip();
+                titles.SetBounds(0, 0, 480, 40);
+                animations.SetBounds(0, 50, 480, 40);
+                form.Controls.Add(titles);
+                form.Controls.Add(animations);
+                form.Show();
+                titles.AddLast(0, 2, "Title", true, Color.White, 7, "Arial", 24, 0, 0, Color.Black);
+                animations.AddLast(0, 2, 0, 6, 33, 0, 0, false, new LinkedList<AnimationPNGUnit>());
+                MethodInfo paint = typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (Control strip in new Control[] { titles, animations })
+                {
+                    using (Bitmap shown = new Bitmap(strip.Width, strip.Height))
+                    using (Graphics g = Graphics.FromImage(shown))
+                    {
+                        paint.Invoke(strip, new object[] { new PaintEventArgs(g, strip.ClientRectangle) });
+                    }
+                }
+                titles.AddLastSlidesList(0, "a.png", "Fade", 1, 1, 2);
+                animations.AddLastSlidesList(0, "a.png", "Fade", 1, 1, 2);
+                foreach (Control strip in new Control[] { titles, animations })
+                {
+                    strip.Refresh();
+                    // On the item, past it, and a double-click on it.
+                    Press(strip, MouseButtons.Right, 20);
+                    Press(strip, MouseButtons.Right, 300);
+                    Press(strip, MouseButtons.Left, 20, 2);
+                }
+            }
+        }
+
+        [Fact]
         public void A_picked_WAV_file_shows_its_waveform_in_the_music_strip()
         {
             using (FormMain window = Window())
