@@ -949,11 +949,9 @@ namespace Transitions
                     AddLast(textTitleUnit_0.i_start_in_seconds, textTitleUnit_0.i_duration_in_seconds, textTitleUnit_0.stext, textTitleUnit_0.bPaintBG, textTitleUnit_0.colorText, textTitleUnit_0.iposoftext, textTitleUnit_0.fontName, textTitleUnit_0.ifontSize, textTitleUnit_0.i_x_start_in_image, textTitleUnit_0.i_x_end_in_image, textTitleUnit_0.colorTextBG);
                 }
 
-                // This is integer arithmetic, truncated before it is stored as a double. With
-                // stepTime 40 and transitionTime 1000: 380 * 40 / 1000 = 15, not 15.2. When 380 *
-                // stepTime is less than transitionTime the step is 0 and the angle never advances.
-                // A zero transitionTime throws.
-                danglestep = 380 * stepTime / transitionTime;
+                // With stepTime 40 and transitionTime 1000: 380 * 40 / 1000 = 15.2 degrees a step.
+                // A zero transitionTime gives an infinite step.
+                danglestep = 380 * stepTime / (double)transitionTime;
                 // The angle starts one step in, so the first frame already shows some rotation.
                 dangle = danglestep;
                 #endregion

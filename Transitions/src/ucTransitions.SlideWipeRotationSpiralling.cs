@@ -499,12 +499,11 @@ namespace Transitions
 
 
 
-                // The product and division run in int before the result becomes double, so the
-                // fraction is dropped: with stepTime 40 and transitionTime 2000, 380 * 40 / 2000
-                // gives 7, not 7.6. A transitionTime of 0 throws DivideByZeroException here.
-                danglestep = 380 * stepTime / transitionTime;
-                // The sweep starts 380 degrees back, one step already subtracted. With a step of 7
-                // this gives 373. Draw caps the angle at 360, so the first steps show no wedge
+                // With stepTime 40 and transitionTime 2000, 380 * 40 / 2000 gives 7.6 degrees a
+                // step. A transitionTime of 0 gives an infinite step.
+                danglestep = 380 * stepTime / (double)transitionTime;
+                // The sweep starts 380 degrees back, one step already subtracted. With a step of
+                // 7.6 this gives 372.4. Draw caps the angle at 360, so the first steps show no wedge
                 // until dangle falls below 360.
                 dangle = 380 - danglestep;
                 

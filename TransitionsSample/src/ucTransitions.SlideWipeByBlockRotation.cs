@@ -1039,10 +1039,9 @@ namespace TransitionsSample
                     AddLastAnimation(tu2.i_start_in_seconds,tu2.i_duration_in_seconds,tu2.i_x_start_in_image,tu2.i_x_end_in_image,tu2.i_type,tu2.i_quantity,tu2.i_size,tu2.b_Loaded_For_Animation_to_Play,tu2.List_Animation_Images);
                 }
 
-                // The rotation covers 380 degrees over the transition. This is integer arithmetic,
-                // truncated per step before it becomes a double. Example: stepTime 40 and
-                // transitionTime 2000 give 15200 / 2000 = 7, not 7.6.
-                danglestep = (360+20) * stepTime / transitionTime;
+                // The rotation covers 380 degrees over the transition. Example: stepTime 40 and
+                // transitionTime 2000 give 15200 / 2000 = 7.6 degrees a step.
+                danglestep = (360+20) * stepTime / (double)transitionTime;
                 dangle = danglestep;
 
 

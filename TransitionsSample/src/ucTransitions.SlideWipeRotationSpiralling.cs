@@ -584,14 +584,12 @@ namespace TransitionsSample
 
                 }
 
-                // danglestep is worked out in integer arithmetic before it becomes a double.
-                // transitionTime 1000 and stepTime 40 give 380 * 40 / 1000 = 15, not 15.2. It is 0
-                // whenever 380 * stepTime < transitionTime, and the wedge then never opens. A
-                // transitionTime of 0 throws DivideByZeroException.
-                danglestep = 380 * stepTime / transitionTime;
-                // The sweep budget is 380 degrees, not 360. With a step of 15, dangle starts at
-                // 365, which draws no wedge. It is 350 after the first Step and -10 after the
-                // 25th, when Draw's loop spans 360 down to -10 and the circle is closed.
+                // transitionTime 1000 and stepTime 40 give 380 * 40 / 1000 = 15.2 degrees a step.
+                // A transitionTime of 0 gives an infinite step.
+                danglestep = 380 * stepTime / (double)transitionTime;
+                // The sweep budget is 380 degrees, not 360. With a step of 15.2, dangle starts at
+                // 364.8, which draws no wedge. It is 349.6 after the first Step and 0 after the
+                // 24th, when Draw's loop spans 360 down to 0 and the circle is closed.
                 dangle = 380 - danglestep;
             }
 

@@ -96,6 +96,26 @@ namespace TransitionsSample.Tests
             Assert.InRange(Count(frames[26], Color.Lime), whole / 2, whole * 3 / 4);
         }
 
+        [Theory]
+        [InlineData(TransitionEffects.SlideWipeRotationClockwise)]
+        [InlineData(TransitionEffects.SlideWipeRotationClockunwise)]
+        public void A_rotating_wipe_of_200_frames_has_uncovered_nearly_all_the_new_photo_near_its_end(TransitionEffects effect)
+        {
+            // At 100 frames a second a 2 s transition takes 200 steps of 1.9 degrees: frames
+            // 300-499. By frame 497 the wedge has swept 376 of its 380 degrees.
+            ucTransitions show = Show(effect);
+            foreach (ImageEntry entry in show.Images)
+            {
+                entry.DurationOfTransition = 2000;
+            }
+            Bitmap late = null;
+            int frame = 0;
+            show.Record(80, 60, 100, shown => { if (frame++ == 497) late = (Bitmap)shown.Clone(); });
+
+            // The evaluation notice covers about a tenth of the frame.
+            Assert.InRange(Count(late, Color.Lime), 1000, 1200);
+        }
+
         [Fact]
         public void A_title_shows_only_within_its_seconds()
         {
