@@ -176,6 +176,7 @@ namespace Transitions
                                 case 0: sanimationpath = String.Format("{0}\\animation-heart.png", sdir); break;
                                 case 1: sanimationpath = String.Format("{0}\\animation-gift.png", sdir); break;
                                 case 2: sanimationpath = String.Format("{0}\\animation-girlanda.png", sdir); break;
+                                case 3: sanimationpath = String.Format("{0}\\animation-balloon.png", sdir); break;
                             }
                             // The file is read from the executable's folder on every frame, for
                             // every animation unit, even after its copies are built.
