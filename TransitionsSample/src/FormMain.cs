@@ -30,7 +30,7 @@ namespace TransitionsSample
         }
 
         /// <summary>
-        /// A new title or animation lasts at most this long; both show from the second after they start.
+        /// A new title or animation lasts at most this long; both show from the second they start.
         /// </summary>
         private const int ItemSeconds = 4;
         private const int SpritesPerAnimation = 6;
