@@ -503,8 +503,8 @@ namespace Transitions
                 // step. A transitionTime of 0 gives an infinite step.
                 danglestep = 380 * stepTime / (double)transitionTime;
                 // The sweep starts 380 degrees back, one step already subtracted. With a step of
-                // 7.6 this gives 372.4. Draw caps the angle at 360, so the first steps show no wedge
-                // until dangle falls below 360.
+                // 7.6 this gives 372.4. Draw caps the angle at 360, so the first steps show no
+                // wedge until dangle falls below 360.
                 dangle = 380 - danglestep;
                 
 

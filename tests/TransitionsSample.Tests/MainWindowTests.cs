@@ -43,6 +43,14 @@ namespace TransitionsSample.Tests
         }
 
         /// <summary>
+        /// A paint of a strip's clip onto g, as the window would ask for it.
+        /// </summary>
+        private static void Paint(Control strip, Graphics g, Rectangle clip)
+        {
+            typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip, new object[] { new PaintEventArgs(g, clip) });
+        }
+
+        /// <summary>
         /// The x of every bar pixel along a strip's top rows, as the strip paints itself.
         /// </summary>
         private static List<int> Bar(Control strip)
@@ -205,7 +213,7 @@ namespace TransitionsSample.Tests
                     {
                         g.Clear(Color.Magenta);
                         g.SetClip(clip);
-                        typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(strip.Item1, new object[] { new PaintEventArgs(g, clip) });
+                        Paint(strip.Item1, g, clip);
                     }
                     Assert.Equal(strip.Item2.ToArgb(), shown.GetPixel(shown.Width - 1, shown.Height / 2).ToArgb());
                     Assert.Equal(Color.SteelBlue.ToArgb(), shown.GetPixel(150, 2).ToArgb());
@@ -227,13 +235,12 @@ namespace TransitionsSample.Tests
                 form.Show();
                 titles.AddLast(0, 2, "Title", true, Color.White, 7, "Arial", 24, 0, 0, Color.Black);
                 animations.AddLast(0, 2, 0, 6, 33, 0, 0, false, new LinkedList<AnimationPNGUnit>());
-                MethodInfo paint = typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic);
                 foreach (Control strip in new Control[] { titles, animations })
                 {
                     using (Bitmap shown = new Bitmap(strip.Width, strip.Height))
                     using (Graphics g = Graphics.FromImage(shown))
                     {
-                        paint.Invoke(strip, new object[] { new PaintEventArgs(g, strip.ClientRectangle) });
+                        Paint(strip, g, strip.ClientRectangle);
                     }
                 }
                 titles.AddLastSlidesList(0, "a.png", "Fade", 1, 1, 2);
